@@ -81,7 +81,7 @@ public class CameraController : MonoBehaviour {
 		return val * -1;
 	}
 	
-	public void StartPan(PanTarget target, bool animate)
+	public void StartPan(PanTarget target, bool animate = false)
 	{
 		CurrentTarget = target;
 		NextCamPos = GetPanTargetPos(CurrentTarget);
