@@ -1,0 +1,8 @@
+public enum PanTarget
+{
+	TitleScreen,
+	WorldSelect,
+	LevelSelect,
+	Player,
+	FreeFloat
+}
