@@ -87,7 +87,9 @@ public static class Scene
 		ui.goNewLoading = goLoading;
 		ui.trLoadProgressSpinner = NewChild(goLoading, "trLoadProgressSpinner", true).transform;
 
+		// the daily gift panel gives the day's reward when its button (UIController.CloseEveryDay) is hit
 		GameObject goEveryDay = NewChild(goRootPanel, "everyDayGift", false);
+		goEveryDay.AddComponent<ShowEveryDayGift>();
 		ui.everyDayGift = goEveryDay;
 		ui.getBtn = NewChild(goEveryDay, "getBtn", true).AddComponent<UIButton>();
 
