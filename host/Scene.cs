@@ -92,6 +92,14 @@ public static class Scene
 		ui.everyDayGift = goEveryDay;
 		ui.getBtn = NewChild(goEveryDay, "getBtn", true).AddComponent<UIButton>();
 
+		// the super gift's tips: a copy shows its background and gift after 1.5 s (TipsControl)
+		GameObject goTips = NewChild(goRootPanel, "tips", false);
+		TipsControl tipsControl = goTips.AddComponent<TipsControl>();
+		tipsControl._bg = NewChild(goTips, "_bg", false);
+		tipsControl.gift = NewChild(goTips, "gift", false);
+		NewChild(goTips, "tipsLabel", true).AddComponent<UILabel>();
+		ui.tips = goTips;
+
 		// the rest (loading progress, gift and tips panels) are blank and hidden until UIController shows them
 		FillBlankFields(ui, goRootPanel);
 

@@ -516,6 +516,11 @@ public class GameController : MonoBehaviour
 		_firstWin = _levelFlow.GetNumStars(_level) == 0;
 		_levelFlow.SaveProgress(_level, _stars, _score);
 		_newWorldUnlocked = UnlockWorldByStars(starsBefore, Controller.GetInstance().StarsCollected);
+		// 过关: the first clear of a cave's last level offers the world-complete bonus
+		if (_firstWin && Controller.GetInstance().IsLastLevel())
+		{
+			UIController.isGuoGuan = true;
+		}
 
 		SoundManager.PlaySfx("UI/SFX/BDAud_Fanfare");
 		UIController.GetInstance().FinishLevel();

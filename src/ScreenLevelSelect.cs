@@ -374,6 +374,8 @@ public sealed class ScreenLevelSelect : ScreenBase, IScreenLevelSelect
 	
 	void OnDestroy()
 	{
+		InputCtrl.backPressedEvent -= ActionBack;
+
 		if ( null != Preview1.mainTexture )
 		{
 			Resources.UnloadAsset( Preview1.mainTexture );

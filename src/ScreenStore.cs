@@ -286,6 +286,13 @@ public sealed class ScreenStore: ScreenBase {
             SetVIPButtonClose();
             StorePanel.getVip = false;
         }
+        // the arrows glide the bar to the chosen card, one card a quarter second
+        if (bNavAutoScrollEnabled)
+        {
+            UIScrollBar kBar = (UIScrollBar)ScrollView.horizontalScrollBar;
+            kBar.value = Mathf.MoveTowards(kBar.value, fNavAutoScrollTarget, fNavAutoScrollStep * 4f * Time.unscaledDeltaTime);
+            bNavAutoScrollEnabled = kBar.value != fNavAutoScrollTarget;
+        }
         UpdateScrollButtons();
     }
   public void ScrollLeft() {

@@ -1279,7 +1279,7 @@ public class UIController : FiniteStateMachine<UIController.State> {
         Debug.Log("----------------------------------------Umeng----------over-------------------------------------");
         AndroidManager.GetInstance().GetJavaFunc(5);
         scVars.buyName = "30yuanVIPLBM";
-        PlayerPrefs.SetString("buyName", "30yuanVIPLB");
+        PlayerPrefs.SetString("buyName", "30yuanVIPLBM");
         scVars.payNumb = 5;
         SoundManager.PlaySfx("UI/SFX/Select");
     }
@@ -1659,6 +1659,11 @@ public class UIController : FiniteStateMachine<UIController.State> {
 				currentState = State.InLoadingFrontend;
 				stateAfterLoading = State.InWorldSelect;
 			}
+			else if (whereTo == "stamina")
+			{
+				PushBranch();
+				currentState = State.InStamina;
+			}
 			break;
 
 		case State.InStamina:
@@ -1689,6 +1694,11 @@ public class UIController : FiniteStateMachine<UIController.State> {
             {
 				currentState = State.InLoadingFrontend;
 				stateAfterLoading = State.InWorldSelect;
+			}
+			else if (whereTo == "stamina")
+			{
+				PushBranch();
+				currentState = State.InStamina;
 			}
 			break;
 		case State.InLoadingGame:

@@ -583,6 +583,9 @@ public class sysHaptic : MonoBehaviour
 	
 			if(null == _TouchSense || null == _TouchBundle)
 	{
+		_TouchSense = new TouchSense();
+		_TouchBundle = new TouchSenseEffectBundle();
+		
 		// On first run, the stored setting defaults to on.
 		if(!PlayerPrefs.HasKey("Haptic"))
 			PlayerPrefs.SetInt ("Haptic",1);

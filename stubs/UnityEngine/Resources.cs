@@ -25,6 +25,8 @@ namespace UnityEngine
 			if (o == null && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Object) && type != typeof(GameObject)
 				&& type != typeof(TextAsset) && !typeof(Component).IsAssignableFrom(type))
 				o = Cached(path, type);
+			// an untyped load with no prefab or text file is art (WorldUnlocked loads a cave picture so)
+			if (o == null && type == typeof(Object)) o = Cached(path, typeof(Texture2D));
 			return o;
 		}
 

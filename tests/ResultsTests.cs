@@ -1,0 +1,461 @@
+using System;
+using System.IO;
+
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// After a level (issue 5): results and their rewards, world complete, achievements, leaderboards
+/// and tasks, the unlock popups, the WorldUnlocked splash, stats and prizes. Levels are really
+/// played: BoulderMountain's level 1 has four diamonds worth 10 times the running combo.
+/// </summary>
+public class ResultsTests : IDisposable
+{
+	// level 1: three diamonds in one combo (10+20+30 = 60, two stars), then the exit
+	static readonly string[] Fast = { "key down 0.2", "key right 0.6", "key right 0.6", "key up 0.2", "key left 0.4",
+		"key up 0.2", "key down 0.2", "key right 0.6", "key down 0.8" };
+	// level 1 with the combo broken after the first two diamonds (10+10+20 = 40, one star)
+	static readonly string[] Slow = { "key down 0.2", "key right 0.6", "wait 2.5", "key right 0.6", "wait 2.5", "key up 0.2",
+		"key left 0.4", "key up 0.2", "key down 0.2", "key right 0.6", "key down 0.8" };
+	// level 1 through the chest (10+20+30 = 60, one token)
+	static readonly string[] Chest = { "key down 0.2", "key right 0.6", "key right 0.6", "key up 0.4", "key down 0.2",
+		"key left 0.4", "key up 0.2", "key down 0.2", "key right 0.6", "key down 0.8" };
+	// level 4 past the miasma, level 5 past the demon
+	static readonly string[] Win4 = { "key up 0.4", "key down 0.2", "key right 1.4", "key down 0.6", "key left 0.8",
+		"key right 0.8", "key down 0.2" };
+	static readonly string[] Win5 = { "key right 1.4", "key down 0.2", "wait 1", "key left 0.2", "key down 0.8", "key right 0.2" };
+
+	const string Results = "\"Results Screen(Clone)\" ";
+
+	public ResultsTests()
+	{
+		ScreenResults.isTeachStep = false;
+		ScreenResults.isFourClick = false;
+		UIController.isGuoGuan = false;
+	}
+
+	public void Dispose()
+	{
+		ScreenResults.isTeachStep = false;
+		ScreenResults.isFourClick = false;
+		UIController.isGuoGuan = false;
+		Assert.DoesNotContain(Engine.log, delegate(string line) { return line.Contains("Exception"); });
+	}
+
+	// boot with these int prefs (key, value, ...), take the daily gift, open BoulderMountain's levels
+	static void ToLevelSelect(params object[] prefs)
+	{
+		Play.Boot();
+		for(int i = 0; i < prefs.Length; i += 2)
+			PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
+		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
+			"tap BoulderMountain ActionSelectWorld", "wait 2");
+	}
+
+	// from level select or the results' replay: the intro, then its tutorial popup closed
+	static void StartLevel(string from)
+	{
+		Play.Run(from, "wait 3", "tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
+	}
+
+	static ScreenResults Finish(string[] route, float wait)
+	{
+		Play.Run(route);
+		Play.Run("wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return GameObject.Find("Results Screen(Clone)").GetComponent<ScreenResults>();
+	}
+
+	// Score2x doubles every diamond: the fast route makes 120, three stars
+	static ScreenResults Triple()
+	{
+		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Score2x, 1);
+		Play.Run("tap \"HUD Screen(Clone)\" ActionScore2x");
+		return Finish(Fast, 4f);
+	}
+
+	static string Label(string shown, string name)
+	{
+		int at = shown.LastIndexOf(" " + name + " [UILabel] text=\"");
+		Assert.True(at >= 0, name + " not shown");
+		at = shown.IndexOf("text=\"", at) + 6;
+		return shown.Substring(at, shown.IndexOf('"', at) - at);
+	}
+
+	[Fact]
+	public void WinCountsScoreUpThenShowsEarnedStarsAndNewBest()
+	{
+		ToLevelSelect();
+		StartLevel("tap \"Level 1\" OnClick");
+		Finish(Fast, 0.2f);
+		string early = Play.Run("show");
+		Assert.NotEqual("60", Label(early, "Score"));
+		Assert.DoesNotContain("Star1", early);
+
+		string shown = Play.Run("wait 2.5", "show");
+		Assert.Equal("太棒了！", Label(shown, "Title"));
+		Assert.Equal("巨石关卡 1", Label(shown, "Level"));
+		Assert.Equal("60", Label(shown, "Score"));
+		Assert.Contains("Star1 [", shown);
+		Assert.Contains("Star2 [", shown);
+		Assert.DoesNotContain("Star3", shown);
+		Assert.Contains("NewHighScore [", shown);
+		Assert.DoesNotContain("HighScore [", shown.Replace("NewHighScore [", ""));
+		Assert.Contains("Umeng GA.FinishLevel level1", Engine.log);
+		Assert.Equal(60, PlayerPrefs.GetInt("BoulderMountain_L0_score"));
+	}
+
+	[Theory]
+	[InlineData(1, 3, 0)]
+	[InlineData(2, 4, 0)]
+	[InlineData(3, 5, 10)]
+	public void FirstWinRewardsByStarCount(int stars, int stamina, int premium)
+	{
+		ToLevelSelect();
+		StartLevel("tap \"Level 1\" OnClick");
+		int premiumBefore = Play.Count(TileId.Premium);
+		ScreenResults results = stars == 3 ? Triple() : Finish(stars == 2 ? Fast : Slow, 4f);
+
+		Assert.Equal(stars, GameController.GetInstance().GetStars());
+		Assert.Equal(25 + stamina, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(stamina, Play.Count(TileId.Stamina));
+		Assert.Equal(premiumBefore + premium, Play.Count(TileId.Premium));
+		Assert.True(results.goStarGoldReward.activeSelf);
+		Assert.Equal("+ " + stamina, results.goStarGoldReward.transform.FindChild("lbCount1").GetComponent<UILabel>().text);
+		Assert.Equal(1, PlayerPrefs.GetInt("lcBoulderMountain0" + stars));
+		Assert.Equal(stars, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
+	}
+
+	[Fact]
+	public void RewardsComeOncePerStarCountAndStaminaOncePerLevel()
+	{
+		ToLevelSelect();
+		StartLevel("tap \"Level 1\" OnClick");
+		Finish(Fast, 4f);
+		Assert.Equal(29, PlayerPrefs.GetInt("_Stamina"));
+
+		// two stars again: nothing, and the replay cost 5
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		ScreenResults results = Finish(Fast, 4f);
+		Assert.False(results.goStarGoldReward.activeSelf);
+		Assert.Equal(24, PlayerPrefs.GetInt("_Stamina"));
+
+		// three stars for the first time: the premium, but no stamina after the two-star win
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		int premium = Play.Count(TileId.Premium);
+		results = Triple();
+		Assert.True(results.goStarGoldReward.activeSelf);
+		Assert.False(results.Panel3Star.activeSelf);
+		Assert.Equal(premium + 10, Play.Count(TileId.Premium));
+		Assert.Equal(19, PlayerPrefs.GetInt("_Stamina"));
+
+		// one star for the first time: its panel, still no stamina
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		results = Finish(Slow, 4f);
+		Assert.True(results.goStarGoldReward.activeSelf);
+		Assert.Equal(14, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(3, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
+	}
+
+	[Fact]
+	public void VitCavePlaysFreeAndGivesNoStamina()
+	{
+		ToLevelSelect("BoulderMountainVit", 1);
+		StartLevel("tap \"Level 1\" OnClick");
+		int premium = Play.Count(TileId.Premium);
+		ScreenResults results = Triple();
+		Assert.Equal(premium + 10, Play.Count(TileId.Premium));
+		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(0, Play.Count(TileId.Stamina));
+		Assert.False(results.spBar1.activeSelf);
+
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
+		Assert.True(Play.Active("HUD Screen(Clone)"));
+	}
+
+	[Fact]
+	public void ReplayWithoutStaminaShowsPopupThenStaminaStore()
+	{
+		ToLevelSelect("_Stamina", 5);
+		StartLevel("tap \"Level 1\" OnClick");
+		ScreenResults results = Finish(Fast, 4f);
+		Assert.Equal(4, PlayerPrefs.GetInt("_Stamina"));
+
+		Play.Run("tap " + Results + "ActionReplayLevel");
+		Assert.True(results.GenPopupNew.activeSelf);
+		Play.Run("wait 2");
+		Assert.True(Play.Active("StaminaStore(Clone)"));
+		Assert.False(Play.Active("Results Screen(Clone)"));
+		Assert.Equal(4, PlayerPrefs.GetInt("_Stamina"));
+	}
+
+	[Fact]
+	public void NewWorldBannerHoldsResultsUntilHidden()
+	{
+		ToLevelSelect("BoulderMountain_L1_stars", 3, "BoulderMountain_L2_stars", 2);
+		StartLevel("tap \"Level 1\" OnClick");
+		ScreenResults results = Finish(Fast, 2f);
+		Assert.Equal("STR_JAPANESE_GARDEN", GameController.GetInstance().NewWorldUnlocked());
+		Assert.Equal(1, PlayerPrefs.GetInt("JapaneseGarden.unlocked"));
+		string shown = Play.Run("show");
+		Assert.Equal("日式庭院\n新关卡已开启！", Label(shown, "lbNewWorldName"));
+		Assert.False(results.pnlResults.activeSelf);
+		Assert.False(results.Star1.gameObject.activeSelf);
+
+		Play.Run("tap " + Results + "ActionHideNewWorld", "wait 1");
+		Assert.True(results.pnlResults.activeSelf);
+		Assert.False(results.pnlWorldUnlock.activeSelf);
+		Assert.True(results.Star2.gameObject.activeSelf);
+
+		// a replay that adds no stars unlocks nothing
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		results = Finish(Fast, 2f);
+		Assert.Null(GameController.GetInstance().NewWorldUnlocked());
+		Assert.False(results.pnlWorldUnlock.activeSelf);
+	}
+
+	[Fact]
+	public void LossShowsOutOfTimeWithoutStarsOrNext()
+	{
+		ToLevelSelect();
+		StartLevel("tap \"Level 1\" OnClick");
+		Play.Run("key down 0.2", "tap UIController FinishLevel", "wait 2");
+		ScreenResults results = GameObject.Find("Results Screen(Clone)").GetComponent<ScreenResults>();
+		Assert.Equal("时间到了！", results.Title.text);
+		Assert.False(results.Next.gameObject.activeSelf);
+		Assert.False(results.Stats.enabled);
+		Assert.False(results.Star1.enabled || results.Star2.enabled || results.Star3.enabled);
+		Assert.False(results.goStarGoldReward.activeSelf);
+		Assert.False(PlayerPrefs.HasKey("lcBoulderMountain01"));
+		Assert.Equal(25, PlayerPrefs.GetInt("_Stamina"));
+
+		Play.Run("tap " + Results + "ActionTitleScreen", "wait 3");
+		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
+	}
+
+	[Fact]
+	public void ResultButtonsOpenTheirScreensAndBackLeavesForLevelSelect()
+	{
+		ToLevelSelect();
+		StartLevel("tap \"Level 1\" OnClick");
+		Finish(Fast, 1f);
+		string[] actions = { "ActionOptions", "ActionStore", "ActionStaminaStore", "ActionStats", "ActionCharacter", "ActionSpinner", "ActionGacha" };
+		string[] screens = { "Options Screen", "Store Screen", "StaminaStore", "Stats Screen", "Character Screen", "Spinner Overlay", "Gacha Screen" };
+		for(int i = 0; i < actions.Length; i++)
+		{
+			Play.Run("tap " + Results + actions[i], "wait 2");
+			Assert.True(Play.Active(screens[i] + "(Clone)"), screens[i]);
+			Play.Run("tap UIController MoveBackward", "wait 2");
+			Assert.True(Play.Active("Results Screen(Clone)"), "back from " + screens[i]);
+		}
+		Play.Run("key escape", "wait 3");
+		Assert.True(Play.Active("LevelSelect Screen(Clone)"));
+	}
+
+	[Fact]
+	public void NextOnLevelFourGoesToLevelSelectWithTeachPanel()
+	{
+		ToLevelSelect("BoulderMountain_L0_stars", 1, "BoulderMountain_L1_stars", 1, "BoulderMountain_L2_stars", 1);
+		StartLevel("tap \"Level 4\" OnClick");
+		Finish(Win4, 2f);
+		Play.Run("tap " + Results + "ActionNextLevel", "wait 3");
+		Assert.True(Play.Active("LevelSelect Screen(Clone)"));
+		Assert.True(Play.Active("TeachPanel(Clone)"));
+		Assert.True(ScreenResults.isTeachStep);
+		Assert.Equal(666, PlayerPrefs.GetInt("Teach"));
+	}
+
+	[Fact]
+	public void FirstClearOfLastLevelGivesBonusThenWorldComplete()
+	{
+		ToLevelSelect("BoulderMountain_L0_stars", 1, "BoulderMountain_L1_stars", 1, "BoulderMountain_L2_stars", 1,
+			"BoulderMountain_L3_stars", 1);
+		StartLevel("tap \"Level 5\" OnClick");
+		Finish(Win5, 2f);
+		Assert.Equal("CompleteBoulderMountain", PlayerPrefs.GetString("Achievements"));
+		int premium = Play.Count(TileId.Premium);
+
+		Play.Run("tap " + Results + "ActionNextLevel", "wait 3");
+		Assert.True(Play.Active("guoGuanPrice"));
+		Assert.False(Play.Active("WorldComplete Screen(Clone)"));
+		Play.Run("tap UIController CloseGuoGuan", "wait 1");
+		Assert.Equal(premium + 50, Play.Count(TileId.Premium));
+		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
+		Assert.True(Play.Active("WorldComplete Screen(Clone)"));
+		Assert.Equal("CharacterSelect", GameObject.Find("Miner(Clone)").GetComponentInChildren<Animator>().lastTrigger);
+
+		Play.Run("tap \"WorldComplete Screen(Clone)\" OnButtonExit", "wait 3");
+		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
+		Assert.False(Play.Active("Miner(Clone)"));
+	}
+
+	[Fact]
+	public void RecheckAllQueuesUnlockedCharactersAndCompletedCaves()
+	{
+		Play.Boot();
+		PlayerPrefs.SetInt("Charm_Crystal.collected", 4);
+		PlayerPrefs.SetInt("BoulderMountain_L4_stars", 1);
+		PlayerPrefs.SetInt("JapaneseGarden_L3_stars", 3);
+		Achievements.RecheckAll();
+		Assert.Equal("CompleteBoulderMountain", PlayerPrefs.GetString("Achievements"));
+
+		PlayerPrefs.SetInt("Charm_Crystal.collected", 5);
+		Achievements.RecheckAll();
+		Assert.Equal("CompleteBoulderMountain,UnlockcharCrystal", PlayerPrefs.GetString("Achievements"));
+	}
+
+	[Fact]
+	public void ChestsCountForLeaderboardAndTask8AndNewBestPostsTotal()
+	{
+		ToLevelSelect("BoulderMountain_L1_score", 500);
+		StartLevel("tap \"Level 1\" OnClick");
+		Play.Run(Chest);
+		Play.Run("wait 2");
+		// chests go to the gacha screen first; its back leads to the results
+		Assert.True(Play.Active("Gacha Screen(Clone)"));
+		Play.Run("tap UIController MoveBackward", "wait 2");
+		Assert.True(Play.Active("Results Screen(Clone)"));
+		int total = 500 + GameController.GetInstance().GetScore();
+		Assert.Equal(total, PlayerPrefs.GetInt("LeaderboardScore"));
+		Assert.Equal(1, PlayerPrefs.GetInt("LeaderboardChests"));
+		Assert.Equal(1, TaskManager.Instance.GetProgress("Task8"));
+
+		// the same score again is no new best: the total is not posted, the chest still counts
+		PlayerPrefs.SetInt("BoulderMountain_L2_score", 100);
+		StartLevel("tap " + Results + "ActionReplayLevel");
+		Play.Run(Chest);
+		Play.Run("wait 2", "tap UIController MoveBackward", "wait 2");
+		Assert.Equal(total, PlayerPrefs.GetInt("LeaderboardScore"));
+		Assert.Equal(2, PlayerPrefs.GetInt("LeaderboardChests"));
+		Assert.Equal(2, TaskManager.Instance.GetProgress("Task8"));
+
+		TaskEventArgs other = new TaskEventArgs();
+		other.id = "Enemy3";
+		other.amount = 5;
+		MesManager.Instance.Check(other);
+		Assert.Equal(2, TaskManager.Instance.GetProgress("Task8"));
+	}
+
+	// world select, then the gacha screen that opens the unlock popups
+	static void ToGacha()
+	{
+		Play.Boot();
+		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
+			"tap \"WorldSelect Screen(Clone)\" ActionGacha", "wait 1");
+		Assert.True(Play.Active("Gacha Screen(Clone)"));
+	}
+
+	[Fact]
+	public void UnlockCharacterBackClosesSwitchKeepsCharacterAcrossStarts()
+	{
+		string file = Path.GetTempFileName();
+		File.Delete(file);
+		Environment.SetEnvironmentVariable("PLAYERPREFS", file);
+		try
+		{
+			ToGacha();
+			UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
+			string shown = Play.Run("show");
+			Assert.Equal("集齐水晶护符，解锁了新角色水晶！", Label(shown, "MainText"));
+			Assert.True(Play.Active("Crystal(Clone)"));
+			Play.Run("key escape");
+			Assert.False(Play.Active("Unlock Character(Clone)"));
+			Assert.False(Play.Active("Crystal(Clone)"));
+			Assert.Equal("charMiner", CharacterManager.GetInstance().CharacterID);
+
+			UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
+			Play.Run("wait 0.1", "tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
+			Assert.False(Play.Active("Unlock Character(Clone)"));
+			Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
+
+			// the host saves the prefs when it ends; the next start reads them
+			PlayerPrefs.Save();
+			Play.Boot();
+			Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PLAYERPREFS", null);
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void UnlockBundleShowsAndRewardBundleGivesItsItems()
+	{
+		ToGacha();
+		UIController.GetInstance().LoadUnlockBundle("bundlePowerUps", "藏宝图");
+		string shown = Play.Run("show");
+		Assert.Equal("集齐藏宝图，获得了道具大礼包！", Label(shown, "MainText"));
+		UnlockBundle popup = GameObject.Find("Event - Unlock Bundle(Clone)").GetComponent<UnlockBundle>();
+		Assert.Equal("PowerUps", popup.Texture.mainTexture.name);
+		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack");
+		Assert.False(Play.Active("Event - Unlock Bundle(Clone)"));
+
+		int premium = Play.Count(TileId.Premium);
+		BundlesInfo bundles = BundlesInfo.Load();
+		bundles.RewardBundle("bundlePowerUps");
+		bundles.RewardBundle("bundleTreasure");
+		PowerUpManager powerUps = GameController.GetInstance().GetPowerUpManager();
+		Assert.Equal(3, Play.Count(TileId.Dynamite));
+		Assert.Equal(3, Play.Count(TileId.FreeFloat));
+		Assert.True(powerUps.IsAvailable(TileId.Dynamite) && powerUps.IsAvailable(TileId.StopTime));
+		Assert.Equal(premium + 100, Play.Count(TileId.Premium));
+		Assert.Equal(1, Play.Count(TileId.Token));
+		Assert.False(powerUps.IsAvailable(TileId.Premium));
+	}
+
+	[Fact]
+	public void WorldUnlockedSplashShowsTheBoughtCaveThenTitle()
+	{
+		Play.Boot();
+		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
+		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Premium, 200);
+		Play.Run("tap JapaneseGarden ActionSelectWorld", "wait 1", "tap \"WorldInfo(Clone)\" ActionBuyWorld", "wait 3");
+		WorldUnlocked splash = GameObject.Find("WorldUnlocked(Clone)").GetComponent<WorldUnlocked>();
+		Assert.Equal("日式庭院\n新关卡已开启！", splash._lbNewWorldUnlockInfo.text);
+		Assert.Equal("JapaneseGarden", splash._txNewWorldUnlockImage.mainTexture.name);
+
+		Play.Run("tap \"WorldUnlocked(Clone)\" ActionHideNewWorld", "wait 3");
+		Assert.False(Play.Active("WorldUnlocked(Clone)"));
+		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
+	}
+
+	[Fact]
+	public void StatsShowCaveAndSkinCharmsPrizesAndBothLeadToStores()
+	{
+		Play.Boot();
+		PlayerPrefs.SetInt("Charm_Crystal.collected", 7);
+		PlayerPrefs.SetInt("Charm_OniMask.collected", 4);
+		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
+			"tap \"WorldSelect Screen(Clone)\" ActionStats", "wait 1");
+		Transform grid = GameObject.Find("Stats Screen(Clone)").GetComponent<ScreenStats>().Grid.transform;
+		Assert.Equal(3, grid.childCount);
+		StatContainer crystal = grid.GetChild(0).GetComponent<StatContainer>();
+		StatContainer oni = grid.GetChild(2).GetComponent<StatContainer>();
+		Assert.Null(grid.GetChild(1).GetComponent<StatContainer>());
+		Assert.Equal("水晶 5/5", crystal.RewardName.text + " " + crystal.Count.text);
+		Assert.Equal("鬼怪洞穴 4/10", oni.RewardName.text + " " + oni.Count.text);
+		Assert.True(crystal.Unlocked.activeSelf);
+		Assert.False(oni.Unlocked.activeSelf);
+
+		string[] screens = { "Stats Screen", "Prizes Screen" };
+		for(int i = 0; i < screens.Length; i++)
+		{
+			string screen = "\"" + screens[i] + "(Clone)\" ";
+			Play.Run("tap " + screen + "ActionStore", "wait 1");
+			Assert.True(Play.Active("Store Screen(Clone)"));
+			Play.Run("tap UIController MoveBackward", "wait 1", "tap " + screen + "ActionStaminaStore", "wait 1");
+			Assert.True(Play.Active("StaminaStore(Clone)"), screens[i]);
+			Play.Run("tap UIController MoveBackward", "wait 1", "key escape", "wait 1");
+			Assert.False(Play.Active(screens[i] + "(Clone)"));
+			if(i == 0)
+			{
+				// prizes open from the gacha screen
+				Play.Run("tap \"WorldSelect Screen(Clone)\" ActionGacha", "wait 1", "tap UIController MoveForward prizes", "wait 1");
+				Assert.True(Play.Active("Prizes Screen(Clone)"));
+			}
+		}
+		Assert.True(Play.Active("Gacha Screen(Clone)"));
+	}
+}
