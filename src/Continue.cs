@@ -56,8 +56,8 @@ public class Continue : MonoBehaviour
 		{
 			SoundManager.PlaySfx("UI/SFX/Select");
 			_inventory.ConsumeItem(TileId.Premium, premiumCost);
-			PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium") - premiumCost);
 			PlayerPrefs.Save();
+			ScreenHUD.isGold = true;
 			UIController.GetInstance().MoveForward("continue");
 		}
 		else

@@ -71,7 +71,8 @@ public class ScreenHUD : MonoBehaviour
 			Controller.GetInstance().ResumeTime();
 		}
 
-		if (InputCtrl.GetButtonDown("Pause"))
+		// only a press that pauses is taken, so the pause screen's own Update resumes on the next one
+		if (CanAct() && InputCtrl.GetButtonDown("Pause"))
 		{
 			InputCtrl.Consume("Pause");
 			ActionPause();
