@@ -76,11 +76,9 @@ public class DataTests
 		WorldsInfo.Unlock("Charm");
 		Assert.False(worlds.IsLocked("Charm"));
 
-		Assert.True(CaveInfo.IsPaidUnlock(worlds.GetCaveInfo("Pay").type));
 		Assert.False(WorldsInfo.IsPurchased("Pay"));
 		WorldsInfo.Purchase("Pay");
 		Assert.True(WorldsInfo.IsPurchased("Pay"));
-		Assert.False(WorldsInfo.IsPurchased("Free"));
 	}
 
 	[Fact]

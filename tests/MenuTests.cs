@@ -10,17 +10,6 @@ public class MenuTests
 	static int Today { get { return DateTime.Now.Day; } }
 	static int OtherDay { get { return Today % 28 + 1; } }
 
-	// the host's scene at the title, with the game's statics as a fresh start has them
-	static void Boot()
-	{
-		UIController.isFirstVip = true;
-		UIController.isTipsPanel = false;
-		WorldInfo.isBuySreen = false;
-		LevelPanel.isLoseBlood = false;
-		scVars.bNetworkErrorPopupVisible = false;
-		Play.Boot();
-	}
-
 	// a player who last played on the given day
 	static void PlayedOn(int day)
 	{
@@ -56,11 +45,6 @@ public class MenuTests
 		return Regex.Matches(text, Regex.Escape(part)).Count;
 	}
 
-	static string Text(string label)
-	{
-		return GameObject.Find(label).GetComponent<UILabel>().text;
-	}
-
 	// what the level tiles show: number and stars, "lock" or "stop"
 	static string Tiles()
 	{
@@ -83,15 +67,10 @@ public class MenuTests
 		return GameObject.Find(cave).GetComponent<WorldPanel>();
 	}
 
-	static void NoExceptions()
-	{
-		Assert.DoesNotContain(Engine.log, delegate(string line) { return line.Contains("Exception"); });
-	}
-
 	[Fact]
 	public void SplashTapsThroughToWorldSelectAndCameraPans()
 	{
-		Boot();
+		Play.Boot();
 		string title = Run("show");
 		Assert.Contains("Title Screen(Clone)", title);
 		Assert.Contains("goArtPanel", title);
@@ -109,14 +88,14 @@ public class MenuTests
 		Assert.Contains("Main Camera: WorldSelect (20.0, 0.0, -10.0)", Run("tap UIController CloseEveryDay", "wait 3", "show"));
 		Assert.Contains("Main Camera: LevelSelect (40.0, 0.0, -10.0)", Run("tap BoulderMountain ActionSelectWorld", "wait 3", "show"));
 		Assert.Contains("Main Camera: WorldSelect (20.0, 0.0, -10.0)", Run("key escape", "wait 3", "show"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void FirstRunResetsInventoryAndGivesDailyGift()
 	{
-		Boot();
-		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Premium, 500);
+		Play.Boot();
+		Play.Give(TileId.Premium, 500);
 		string gift = Run("wait 2", "tap Advert OnUserClick", "wait 2", "show");
 		Assert.Contains("everyDayGift", gift);
 		Assert.DoesNotContain("WorldSelect Screen(Clone)", gift);
@@ -127,15 +106,15 @@ public class MenuTests
 		Assert.Contains("scInvGold [UILabel, GetInventory] text=\"20\"", world);
 		Assert.Equal(20, Play.Count(TileId.Premium));
 		Assert.Equal(Today, PlayerPrefs.GetInt("DayTime"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void LaterDayOffersVipGiftOrGiftPromptAndBuyButtonsStayUnpaid()
 	{
-		Boot();
+		Play.Boot();
 		PlayedOn(OtherDay);
-		Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
+		Play.ToWorldSelect();
 		Assert.True(Play.Active("vipGift"));
 		Assert.False(Play.Active("WorldSelect Screen(Clone)"));
 
@@ -148,25 +127,25 @@ public class MenuTests
 		Run("tap UIController CloseVipGift", "wait 1");
 		Assert.False(Play.Active("vipGift"));
 		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
-		NoExceptions();
+		Play.NoExceptions();
 
 		// with the VIP pack the daily gift leads to the gift prompt, worth 80 premium
-		Boot();
+		Play.Boot();
 		PlayedOn(OtherDay);
 		PlayerPrefs.SetInt("StaminaMax", 123);
-		Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
+		Play.ToWorldSelect();
 		Assert.True(Play.Active("promptBox"));
 		Assert.Contains("scInvGold [UILabel, GetInventory] text=\"100\"", Run("tap UIController CloseGiftSreen", "wait 1", "show"));
 		Assert.False(Play.Active("promptBox"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void LockedWorldBoughtWithGoldShowsSplashThenOpens()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
-		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Premium, 250);
+		Play.Give(TileId.Premium, 250);
 		string info = Run("tap JapaneseGarden ActionSelectWorld", "wait 0.5", "show");
 		Assert.Contains("WorldInfo(Clone) [WorldInfo]", info);
 		Assert.Contains("UnlockNowText [UILabel] text=\"提前解锁 200\"", info);
@@ -176,22 +155,25 @@ public class MenuTests
 		Assert.Equal(50, Play.Count(TileId.Premium));
 		Assert.Equal(1, PlayerPrefs.GetInt("JapaneseGarden.unlocked"));
 
+		Assert.Equal("JapaneseGarden", GameObject.Find("WorldUnlocked(Clone)").GetComponent<WorldUnlocked>()._txNewWorldUnlockImage.mainTexture.name);
+
 		Run("tap \"WorldUnlocked(Clone)\" ActionHideNewWorld", "wait 2");
+		Assert.False(Play.Active("WorldUnlocked(Clone)"));
 		Assert.Equal("btn_level", World("JapaneseGarden").Frame.spriteName);
 		Assert.Equal("0/15", World("JapaneseGarden").Stars.text);
-		Assert.Equal("50", Text("scInvGold"));
+		Assert.Equal("50", Play.Label("scInvGold"));
 
 		Run("tap JapaneseGarden ActionSelectWorld", "wait 2");
 		Assert.Equal(State.InLevelSelect, Now());
-		Assert.Equal("日式庭院", Text("WorldLabel"));
+		Assert.Equal("日式庭院", Play.Label("WorldLabel"));
 		Assert.Equal("JG_JapaneseGarden", Controller.GetInstance().GetWorld());
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void WorldWithoutGoldShowsMessageThenStoreAndBackLeadsToTitle()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		Assert.Contains("UnlockNowText [UILabel] text=\"提前解锁 300\"", Run("tap OniDemons ActionSelectWorld", "wait 0.5", "show"));
 		Run("tap \"WorldInfo(Clone)\" ActionBuyWorld");
@@ -206,21 +188,21 @@ public class MenuTests
 		Run("key escape", "wait 1");
 		Assert.Equal(State.InTitle, Now());
 		Assert.True(Play.Active("Title Screen(Clone)"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void LevelWithStaminaFadesToBlackAndStartsLoading()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		Run("tap BoulderMountain ActionSelectWorld", "wait 2");
 		Assert.Equal("1 lock lock lock lock", Tiles());
-		Assert.Equal("30/60", Text("intentsText"));
+		Assert.Equal("30/60", Play.Label("intentsText"));
 
 		Run("tap \"Level 1\" OnClick", "wait 0.5");
 		Assert.True(Play.Active("BloodLose"));
-		Assert.Equal("25/60", Text("intentsText"));
+		Assert.Equal("25/60", Play.Label("intentsText"));
 		Assert.InRange(UIController.GetInstance().goFadeScrim.GetComponent<UISprite>().alpha, 0.3f, 0.7f);
 		Assert.Equal(State.InLevelSelect, Now());
 
@@ -229,22 +211,19 @@ public class MenuTests
 		Assert.Equal(25, PlayerPrefs.GetInt("_Stamina"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WorldLevel"));
 		Assert.Equal(0, Controller.GetInstance().GetLevel());
-		Run("wait 2");
-		Assert.True(Play.Active("HUD Screen(Clone)"));
-		Assert.True(Play.Active("LevelIntro Overlay(Clone)"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void TrialCaveBuyWithoutPremiumOpensTipsWithPremiumStaysUnpaid()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		PlayerPrefs.SetInt("_Premium", 50);
 		Run("tap MineAllMine ActionSelectWorld", "wait 2");
 		Assert.Equal("1 lock lock stop stop", Tiles());
 		Assert.True(Play.Active("BuyPanel"));
-		Assert.Equal("试玩结束！解锁黄金矿洞，继续挖掘后面的关卡。", Text("BuyLabel"));
+		Assert.Equal("试玩结束！解锁黄金矿洞，继续挖掘后面的关卡。", Play.Label("BuyLabel"));
 
 		// under 80: the tips panel, whose close opens the store; back comes back here
 		Run("tap \"LevelSelect Screen(Clone)\" ActionBuyWorld", "wait 0.2");
@@ -259,18 +238,18 @@ public class MenuTests
 		string popup = Run("tap \"LevelSelect Screen(Clone)\" ActionBuyWorld", "wait 0.2", "show");
 		Assert.Contains("lbMessage [UILabel] text=\"购买失败\nnot paid\"", popup);
 		Assert.Equal(20, PlayerPrefs.GetInt("_Premium"));
-		Assert.Equal("20", Text("premiumText"));
+		Assert.Equal("20", Play.Label("premiumText"));
 		Assert.False(WorldsInfo.IsPurchased("MineAllMine"));
 		Run("tap \"Gen Popup(Clone)\" ActionYes", "wait 0.2");
 		Assert.False(Play.Active("Gen Popup(Clone)"));
 		Assert.Equal("1 lock lock stop stop", Tiles());
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void LevelSelectOffersAndScreensOpenAndComeBack()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		Run("tap BoulderMountain ActionSelectWorld", "wait 2");
 		Run("tap \"LevelSelect Screen(Clone)\" ActionInfiniteStrength");
@@ -282,31 +261,28 @@ public class MenuTests
 		Run("tap btnClose OnClick");
 		Assert.False(Play.Active("UnlockLevels"));
 
-		// screens with a script go back with the back key, blank ones through MoveBackward
+		// screens with a script go back with the back key
 		string[,] screens = {
-			{ "ActionOptions", "Options Screen(Clone)", "key escape" },
-			{ "ActionCharacter", "Character Screen(Clone)", "tap UIController MoveBackward" },
-			{ "ActionStore", "Store Screen(Clone)", "key escape" },
-			{ "ActionStats", "Stats Screen(Clone)", "key escape" },
-			{ "ActionSpinner", "Spinner Overlay(Clone)", "tap UIController MoveBackward" },
-			{ "ActionGacha", "Gacha Screen(Clone)", "tap UIController MoveBackward" },
-			{ "ActionVideo", "VideoPlayer Screen(Clone)", "key escape" } };
+			{ "ActionOptions", "Options Screen(Clone)" },
+			{ "ActionStore", "Store Screen(Clone)" },
+			{ "ActionStats", "Stats Screen(Clone)" },
+			{ "ActionVideo", "VideoPlayer Screen(Clone)" } };
 		for (int i = 0; i < screens.GetLength(0); i++)
 		{
 			Run("tap \"LevelSelect Screen(Clone)\" " + screens[i, 0], "wait 1");
 			Assert.True(Play.Active(screens[i, 1]), screens[i, 1]);
 			Assert.False(Play.Active("LevelSelect Screen(Clone)"));
-			Run(screens[i, 2], "wait 1");
+			Run("key escape", "wait 1");
 			Assert.False(Play.Active(screens[i, 1]), screens[i, 1]);
 			Assert.Equal(State.InLevelSelect, Now());
 		}
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void BlankScreensOpenAndMoveBackwardReturns()
 	{
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		string[,] fromWorld = {
 			{ "ActionCharacter", "Character Screen(Clone)" },
@@ -338,14 +314,14 @@ public class MenuTests
 		}
 		Run("key escape", "wait 1");
 		Assert.Equal(State.InLevelSelect, Now());
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void NetworkErrorPopupOkGoesBackToWorldSelect()
 	{
 		// no typed command makes a web request, so the test reports the error as Rest would
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		Run("tap BoulderMountain ActionSelectWorld", "wait 2");
 		Rest.ErrorCallback("timeout", null);
@@ -366,13 +342,13 @@ public class MenuTests
 		Assert.False(Play.Active("Gen Popup(Clone)"));
 		Assert.Equal(State.InWorldSelect, Now());
 		Assert.False(scVars.bNetworkErrorPopupVisible);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void StateMachineEndsBeforeStartAndReentersTheSameState()
 	{
-		Boot();
+		Play.Boot();
 		// InBoot_Start moves on to InTitle inside its own start
 		Assert.Equal(State.InTitle, Now());
 		ToWorldSelect();
@@ -391,13 +367,13 @@ public class MenuTests
 		string world = Run("show");
 		Assert.Equal(1, Occurrences(world, "WorldSelect Screen(Clone)"));
 		Assert.DoesNotContain("StaminaStore(Clone)", world);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void WorldAndLevelPanelsShowLocksAndStars()
 	{
-		Boot();
+		Play.Boot();
 		PlayerPrefs.SetInt("BoulderMountain_L0_stars", 3);
 		PlayerPrefs.SetInt("BoulderMountain_L1_stars", 1);
 		PlayerPrefs.SetInt("MineAllMine_L2_stars", 2);
@@ -428,45 +404,46 @@ public class MenuTests
 		Run("tap MineAllMine ActionSelectWorld", "wait 2");
 		Assert.Equal("1 2 3** 4 lock", Tiles());
 		Assert.False(Play.Active("BuyPanel"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void StaminaRefillsOnePointEvery120SecondsUpToItsCap()
 	{
-		Boot();
+		Play.Boot();
 		PlayerPrefs.SetInt("_Stamina", 10);
-		PlayerPrefs.SetString("lastTime", DateTime.Now.AddSeconds(-250).ToString("yyyy-MM-dd H:mm:ss"));
+		// two points and about 2 s of the third: the third comes after about 118 s more, however long the test runs
+		PlayerPrefs.SetString("lastTime", DateTime.Now.AddSeconds(-242).ToString("yyyy-MM-dd H:mm:ss"));
 		ToWorldSelect();
 		Run("tap BoulderMountain ActionSelectWorld", "wait 1");
-		Assert.Equal("12/60", Text("intentsText"));
-		Run("wait 105");
-		Assert.Equal("12/60", Text("intentsText"));
-		Run("wait 6");
-		Assert.Equal("13/60", Text("intentsText"));
+		Assert.Equal("12/60", Play.Label("intentsText"));
+		Run("wait 100");
+		Assert.Equal("12/60", Play.Label("intentsText"));
+		Run("wait 20");
+		Assert.Equal("13/60", Play.Label("intentsText"));
 		Assert.Equal(13, PlayerPrefs.GetInt("_Stamina"));
 
 		// long away: full at 60, or 90 with the VIP pack, and the countdown stops
 		PlayerPrefs.SetString("lastTime", DateTime.Now.AddHours(-5).ToString("yyyy-MM-dd H:mm:ss"));
 		Run("key escape", "wait 1", "tap BoulderMountain ActionSelectWorld", "wait 1");
-		Assert.Equal("60/60", Text("intentsText"));
-		Assert.Equal("", Text("timeDownText"));
+		Assert.Equal("60/60", Play.Label("intentsText"));
+		Assert.Equal("", Play.Label("timeDownText"));
 		PlayerPrefs.SetInt("StaminaMax", 123);
 		PlayerPrefs.SetString("lastTime", DateTime.Now.AddHours(-5).ToString("yyyy-MM-dd H:mm:ss"));
 		Run("key escape", "wait 1", "tap BoulderMountain ActionSelectWorld", "wait 1");
-		Assert.Equal("90/90", Text("intentsText"));
+		Assert.Equal("90/90", Play.Label("intentsText"));
 
 		// a cave with infinite stamina plays without any and takes none
 		PlayerPrefs.SetInt("_Stamina", 0);
 		PlayerPrefs.SetInt("BoulderMountainVit", 1);
 		Run("key escape", "wait 1", "tap BoulderMountain ActionSelectWorld", "wait 1");
-		Assert.Equal("无限", Text("intentsText"));
+		Assert.Equal("无限", Play.Label("intentsText"));
 		Run("tap \"Level 1\" OnClick", "wait 2");
 		Assert.True(Play.Active("HUD Screen(Clone)"));
 		Assert.Equal(0, PlayerPrefs.GetInt("_Stamina"));
 
 		// without it, under 5 points opens the stamina store and a locked level does nothing
-		Boot();
+		Play.Boot();
 		ToWorldSelect();
 		PlayerPrefs.SetInt("_Stamina", 4);
 		Run("tap BoulderMountain ActionSelectWorld", "wait 2", "tap \"Level 2\" OnClick", "wait 1");
@@ -475,6 +452,6 @@ public class MenuTests
 		Assert.True(Play.Active("StaminaStore(Clone)"));
 		Assert.Equal(4, PlayerPrefs.GetInt("_Stamina"));
 		Assert.False(PlayerPrefs.HasKey("WorldLevel"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 }

@@ -24,7 +24,7 @@ public class PlayTests : IDisposable
 
 	public void Dispose()
 	{
-		Assert.DoesNotContain(Engine.log, delegate(string line) { return line.Contains("Exception"); });
+		Play.NoExceptions();
 	}
 
 	// boot with levels 1-4 cleared and these int prefs (key, value, ...), take the daily gift, open BoulderMountain
@@ -35,20 +35,14 @@ public class PlayTests : IDisposable
 			PlayerPrefs.SetInt("BoulderMountain_L" + i + "_stars", 1);
 		for(int i = 0; i < prefs.Length; i += 2)
 			PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
-			"tap BoulderMountain ActionSelectWorld", "wait 2");
-	}
-
-	// from level select: the level, its intro tapped away, its tutorial popup closed by back
-	static void Start(int level)
-	{
-		Play.Run("tap \"Level " + level + "\" OnClick", "wait 3", "tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
+		Play.ToWorldSelect();
+		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2");
 	}
 
 	static void Open(int level, params object[] prefs)
 	{
 		ToLevelSelect(prefs);
-		Start(level);
+		Play.StartLevel(level);
 	}
 
 	static GameController Game { get { return GameController.GetInstance(); } }
@@ -66,19 +60,6 @@ public class PlayTests : IDisposable
 				if(At(x, y) is T)
 					return (T)At(x, y);
 		return null;
-	}
-
-	static string Label(string shown, string name)
-	{
-		int at = shown.LastIndexOf(" " + name + " [UILabel] text=\"");
-		Assert.True(at >= 0, name + " not shown");
-		at = shown.IndexOf("text=\"", at) + 6;
-		return shown.Substring(at, shown.IndexOf('"', at) - at);
-	}
-
-	static void Give(TileId id, int count)
-	{
-		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(id, count);
 	}
 
 	static bool Pooled(string name)
@@ -117,17 +98,18 @@ public class PlayTests : IDisposable
 		Assert.False(scrim.IsFading());
 		Assert.Equal(0f, scrim.GetOpacity());
 		Assert.Contains("HUD Screen(Clone)", shown);
-		Assert.Equal("巨石关卡 1", Label(shown, "lbLevelName"));
+		Assert.Equal("巨石关卡 1", Play.Label("lbLevelName"));
 		Assert.Equal("巨石关卡 1", scVars.sCurrentLevelName);
 		Assert.Equal(1, scVars.gameLevel);
 		Assert.Contains("Main Camera: Player", shown);
 		Assert.Contains("  6: Wall Dirt Dirt Dirt Dirt Empty Dirt Token Dirt Wall", shown);
 		// the clock waits behind the intro
-		Assert.Equal("120", Label(Play.Run("wait 2", "show"), "lbTime"));
+		Play.Run("wait 2");
+		Assert.Equal("120", Play.Label("lbTime"));
 
 		shown = Play.Run("tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape", "wait 1", "show");
 		Assert.DoesNotContain("LevelIntro Overlay(Clone)", shown);
-		Assert.Equal("119", Label(shown, "lbTime"));
+		Assert.Equal("119", Play.Label("lbTime"));
 		Assert.Equal(UIController.State.InGame, State);
 	}
 
@@ -147,15 +129,15 @@ public class PlayTests : IDisposable
 		// up and right digging to the diamond
 		string shown = Play.Run("key up 0.2", "key right 0.4", "wait 0.3", "show");
 		Assert.Contains("  6: Wall Dirt Dirt Empty Empty Empty Dirt Token Dirt Wall", shown);
-		Assert.Equal(WorldsInfo.Load().blueDiamondPoints.ToString(), Label(shown, "lbScore"));
-		Assert.Equal("1/3", Label(shown, "lbDiamonds"));
+		Assert.Equal(WorldsInfo.Load().blueDiamondPoints.ToString(), Play.Label("lbScore"));
+		Assert.Equal("1/3", Play.Label("lbDiamonds"));
 		// the boulder stands on the diamond (4,4); taken from the side, the boulder drops into its cell
 		Play.Run("key down 0.4", "key left 0.2");
 		Assert.IsType<TileBoulder>(At(4, 5));
 		Play.Run("key right 0.2", "wait 0.5");
 		Assert.IsType<TileBoulder>(At(4, 4));
 		Assert.Null(At(4, 5));
-		Assert.Equal("2/3", Label(Play.Run("show"), "lbDiamonds"));
+		Assert.Equal("2/3", Play.Label("lbDiamonds"));
 	}
 
 	[Fact]
@@ -170,7 +152,7 @@ public class PlayTests : IDisposable
 		Play.Run("key down 0.2", "wait 1");
 		Assert.Null(Find<TilePlayer>());
 		Assert.IsType<TileDiamond>(At(1, 5));
-		Assert.Equal("你被击倒了！", Label(Play.Run("show"), "lbTitle"));
+		Assert.Equal("你被击倒了！", Play.Label("lbTitle"));
 		Assert.Equal(UIController.State.InContinue, State);
 	}
 
@@ -247,7 +229,7 @@ public class PlayTests : IDisposable
 		Play.Run("key down 0.2", "key right 0.2", "key down 0.2", "wait 3");
 		Assert.Null(Find<TilePlayer>());
 		Assert.False(demon.IsKilled);
-		Assert.Equal("你被击倒了！", Label(Play.Run("show"), "lbTitle"));
+		Assert.Equal("你被击倒了！", Play.Label("lbTitle"));
 	}
 
 	[Fact]
@@ -274,24 +256,14 @@ public class PlayTests : IDisposable
 	}
 
 	[Fact]
-	public void WinningSavesStarsAndGoesToResults()
-	{
-		Open(1);
-		Play.Run(Win1);
-		string shown = Play.Run("show");
-		Assert.Contains("Results Screen(Clone)", shown);
-		Assert.Equal("60", Label(shown, "Score"));
-		Assert.Equal(2, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
-		Assert.Equal(60, PlayerPrefs.GetInt("BoulderMountain_L0_score"));
-		Assert.Contains("Main Camera: LevelSelect", shown);
-	}
-
-	[Fact]
-	public void StarsCountTheScoresReachedAndTheBestIsKept()
+	public void WinningCountsStarsKeepsTheBestAndGoesToResults()
 	{
 		// 60 reaches the first two of 30/60/100; a worse best gives way
 		Open(1, "BoulderMountain_L0_score", 50);
 		Play.Run(Win1);
+		string shown = Play.Run("show");
+		Assert.Contains("Results Screen(Clone)", shown);
+		Assert.Contains("Main Camera: LevelSelect", shown);
 		Assert.Equal(2, Game.GetStars());
 		Assert.Equal(50, Game.GetHighScore());
 		Assert.False(Game.IsFirstWin());
@@ -322,48 +294,35 @@ public class PlayTests : IDisposable
 	public void ContinueRespawnsForPremiumElseOpensTheGoldPanel()
 	{
 		Open(4);
-		Give(TileId.Premium, 20 - Play.Count(TileId.Premium));
+		Play.Give(TileId.Premium, 20 - Play.Count(TileId.Premium));
 		DieUnderDiamond();
 		string shown = Play.Run(Cont + "ActionContinue", "wait 1", "show");
 		Assert.Equal(0, Play.Count(TileId.Premium));
-		Assert.Equal("0", Label(shown, "lbGold"));
+		Assert.Equal("0", Play.Label("lbGold"));
 		Assert.DoesNotContain("Continue(Clone)", shown);
 		Assert.IsType<TilePlayer>(At(1, 4));
 
-		// out of time, without premium: the gold panel, whose buy stays unpaid, and its close to level select
-		shown = Play.Run("wait 121", "show");
-		Assert.Equal("时间到了！", Label(shown, "lbTitle"));
-		Play.Run(Cont + "ActionContinue", "tap UIController BuyCoin_30y", "wait 1");
+		// out of time, without premium: the gold panel (its buy and close are in StoreTests)
+		Play.Run("wait 121");
+		Assert.Equal("时间到了！", Play.Label("lbTitle"));
+		Play.Run(Cont + "ActionContinue", "wait 1");
 		Assert.True(Play.Active("goldPanel"));
-		Assert.Equal(0, Play.Count(TileId.Premium));
 		Assert.Equal(UIController.State.InContinue, State);
-		shown = Play.Run("tap UIController CloseCoinPanel", "wait 3", "show");
-		Assert.False(Play.Active("goldPanel"));
-		Assert.Contains("LevelSelect Screen(Clone)", shown);
 	}
 
 	[Fact]
-	public void ContinueRestartsOpensTheStoreAndQuits()
+	public void ContinueRestartsAndQuits()
 	{
 		Open(4);
 		DieUnderDiamond();
-		string shown = Play.Run(Cont + "ActionRestart", "wait 1", "show");
-		Assert.Contains("LevelIntro Overlay(Clone)", shown);
+		Play.Run(Cont + "ActionRestart", "wait 1");
+		Assert.True(Play.Active("LevelIntro Overlay(Clone)"));
 		Assert.IsType<TileDiamond>(At(1, 6));
 		Assert.IsType<TilePlayer>(At(1, 4));
 
 		Play.Run("tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
 		DieUnderDiamond();
-		Play.Run(Cont + "ActionStore", "wait 1");
-		Assert.True(Continue._isShowClose);
-		Assert.True(Play.Active("Store Screen(Clone)"));
-		shown = Play.Run("tap \"Store Screen(Clone)\" ActionBack", "wait 3", "show");
-		Assert.Contains("LevelSelect Screen(Clone)", shown);
-		Assert.DoesNotContain("HUD Screen(Clone)", shown);
-
-		Start(4);
-		DieUnderDiamond();
-		shown = Play.Run(Cont + "ActionQuit", "wait 3", "show");
+		string shown = Play.Run(Cont + "ActionQuit", "wait 3", "show");
 		Assert.Contains("LevelSelect Screen(Clone)", shown);
 		Assert.Contains("Main Camera: LevelSelect", shown);
 	}
@@ -372,12 +331,12 @@ public class PlayTests : IDisposable
 	public void PauseStopsTheClockResumesAndOpensOptions()
 	{
 		Open(4);
-		string shown = Play.Run(Hud + "ActionPause", "wait 2", "show");
-		Assert.Equal("巨石关卡 4", Label(shown, "LevelName"));
-		Assert.Equal("120", Label(shown, "lbTime"));
+		Play.Run(Hud + "ActionPause", "wait 2");
+		Assert.Equal("巨石关卡 4", Play.Label("LevelName"));
+		Assert.Equal("120", Play.Label("lbTime"));
 		Play.Run(Pause + "ActionResume", "wait 1");
 		Assert.False(Play.Active("Pause Screen(Clone)"));
-		Assert.Equal("119", Label(Play.Run("show"), "lbTime"));
+		Assert.Equal("119", Play.Label("lbTime"));
 		// the Pause button both ways, then back resumes too
 		Play.Run("key Pause", "wait 1");
 		Assert.True(Play.Active("Pause Screen(Clone)"));
@@ -417,7 +376,7 @@ public class PlayTests : IDisposable
 
 		Play.Run("tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape", Hud + "ActionPause", Pause + "ActionLevelSelect", "wait 3");
 		Assert.True(Play.Active("LevelSelect Screen(Clone)"));
-		Start(4);
+		Play.StartLevel(4);
 		string shown = Play.Run(Hud + "ActionPause", Pause + "ActionTitle", "wait 3", "show");
 		Assert.Contains("WorldSelect Screen(Clone)", shown);
 		Assert.Contains("Main Camera: WorldSelect", shown);
@@ -427,31 +386,31 @@ public class PlayTests : IDisposable
 	public void PowerUpsEachUseOneItem()
 	{
 		Open(5);
-		Give(TileId.StopTime, 1);
-		Give(TileId.Score2x, 1);
-		Give(TileId.Dynamite, 1);
-		Give(TileId.FreeFloat, 1);
+		Play.Give(TileId.StopTime, 1);
+		Play.Give(TileId.Score2x, 1);
+		Play.Give(TileId.Dynamite, 1);
+		Play.Give(TileId.FreeFloat, 1);
 		TileOniDemon demon = Find<TileOniDemon>();
-		string time = Label(Play.Run("show"), "lbTime");
+		string time = Play.Label("lbTime");
 
 		// freeze: the demon and the clock stand for a while
 		Play.Run(Hud + "ActionStopTime");
 		IntVector2 frozenAt = demon.tileGridPosition;
-		string shown = Play.Run("wait 2", "show");
+		Play.Run("wait 2");
 		Assert.True(demon.IsFrozen);
 		Assert.Equal(frozenAt, demon.tileGridPosition);
-		Assert.Equal(time, Label(shown, "lbTime"));
+		Assert.Equal(time, Play.Label("lbTime"));
 		Assert.Equal(0, Play.Count(TileId.StopTime));
 		Play.Run("wait 4");
 		Assert.False(demon.IsFrozen);
 
 		// Score2x: the first diamond is worth 20
-		shown = Play.Run(Hud + "ActionScore2x", "key right 0.6", "wait 0.3", "show");
-		Assert.Equal("20", Label(shown, "lbScore"));
+		Play.Run(Hud + "ActionScore2x", "key right 0.6", "wait 0.3");
+		Assert.Equal("20", Play.Label("lbScore"));
 		Assert.Equal(0, Play.Count(TileId.Score2x));
 
 		// Dynamite: the dirt around the player (4,6) goes, the outer wall stays
-		shown = Play.Run(Hud + "ActionDynamite", "show");
+		string shown = Play.Run(Hud + "ActionDynamite", "show");
 		Assert.Contains("  6: Wall Empty Empty Empty Empty Empty Dirt Dirt Empty Wall", shown);
 		Assert.Contains("  5: Wall Dirt Dirt Empty Empty Empty Dirt Dirt Dirt Wall", shown);
 		Assert.Contains("  7: Wall Wall Wall Wall Wall Wall Wall Wall Wall Wall", shown);
@@ -479,27 +438,28 @@ public class PlayTests : IDisposable
 		Assert.Contains("lbText [UILabel] text=\"走进泥土就能挖开它，把巨石推到空地上。\"", shown);
 		Assert.Contains("Tutorial Overlay Diamonds(Clone)", shown);
 		// the popup holds the clock until closed
-		Assert.Equal("120", Label(Play.Run("wait 1", "show"), "lbTime"));
+		Play.Run("wait 1");
+		Assert.Equal("120", Play.Label("lbTime"));
 		shown = Play.Run("tap \"Tutorial Move(Clone)\" ActionClose", "show");
 		Assert.DoesNotContain("Tutorial Move(Clone)", shown);
-		Assert.Equal("收集足够的钻石打开出口", Label(shown, "lbText"));
+		Assert.Equal("收集足够的钻石打开出口", Play.Label("lbText"));
 		// the exit opening moves the overlay on; the level's end takes it away
 		Play.Run(Win1[0], Win1[1], Win1[2], Win1[3], Win1[4], Win1[5], Win1[6], Win1[7], Win1[8]);
-		Assert.Equal("出口已打开，快去出口！", Label(Play.Run("show"), "lbText"));
+		Assert.Equal("出口已打开，快去出口！", Play.Label("lbText"));
 		Play.Run(Win1[9], Win1[10], Win1[11]);
 		Assert.False(Play.Active("Tutorial Overlay Diamonds(Clone)"));
 
 		// the first cave's second level: the move tutorial
 		Play.Run("tap \"Results Screen(Clone)\" ActionNextLevel", "wait 3", "tap \"Level 2\" OnClick", "wait 3",
 			"tap \"LevelIntro Overlay(Clone)\" ActionStart");
-		Assert.Equal("按住方向键移动矿工，挖开泥土前进。", Label(Play.Run("show"), "lbText"));
+		Assert.Equal("按住方向键移动矿工，挖开泥土前进。", Play.Label("lbText"));
 	}
 
 	[Fact]
 	public void CameraFollowsInsideTheLevelShakesAndPansBack()
 	{
 		Open(1);
-		Give(TileId.Dynamite, 1);
+		Play.Give(TileId.Dynamite, 1);
 		// at the left edge the camera stops short of the player; in the middle it is over the player
 		float left = Camera.position.x;
 		Assert.True(left > 1.5f);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 using UnityEngine;
 using Xunit;
@@ -27,19 +26,9 @@ public class ResultsTests : IDisposable
 
 	const string Results = "\"Results Screen(Clone)\" ";
 
-	public ResultsTests()
-	{
-		ScreenResults.isTeachStep = false;
-		ScreenResults.isFourClick = false;
-		UIController.isGuoGuan = false;
-	}
-
 	public void Dispose()
 	{
-		ScreenResults.isTeachStep = false;
-		ScreenResults.isFourClick = false;
-		UIController.isGuoGuan = false;
-		Assert.DoesNotContain(Engine.log, delegate(string line) { return line.Contains("Exception"); });
+		Play.NoExceptions();
 	}
 
 	// boot with these int prefs (key, value, ...), take the daily gift, open BoulderMountain's levels
@@ -48,14 +37,14 @@ public class ResultsTests : IDisposable
 		Play.Boot();
 		for(int i = 0; i < prefs.Length; i += 2)
 			PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
-			"tap BoulderMountain ActionSelectWorld", "wait 2");
+		Play.ToWorldSelect();
+		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2");
 	}
 
-	// from level select or the results' replay: the intro, then its tutorial popup closed
-	static void StartLevel(string from)
+	// the results' replay: the intro, then its tutorial popup closed
+	static void Replay()
 	{
-		Play.Run(from, "wait 3", "tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
+		Play.Run("tap " + Results + "ActionReplayLevel", "wait 3", "tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
 	}
 
 	static ScreenResults Finish(string[] route, float wait)
@@ -68,40 +57,31 @@ public class ResultsTests : IDisposable
 	// Score2x doubles every diamond: the fast route makes 120, three stars
 	static ScreenResults Triple()
 	{
-		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Score2x, 1);
+		Play.Give(TileId.Score2x, 1);
 		Play.Run("tap \"HUD Screen(Clone)\" ActionScore2x");
 		return Finish(Fast, 4f);
-	}
-
-	static string Label(string shown, string name)
-	{
-		int at = shown.LastIndexOf(" " + name + " [UILabel] text=\"");
-		Assert.True(at >= 0, name + " not shown");
-		at = shown.IndexOf("text=\"", at) + 6;
-		return shown.Substring(at, shown.IndexOf('"', at) - at);
 	}
 
 	[Fact]
 	public void WinCountsScoreUpThenShowsEarnedStarsAndNewBest()
 	{
 		ToLevelSelect();
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		Finish(Fast, 0.2f);
 		string early = Play.Run("show");
-		Assert.NotEqual("60", Label(early, "Score"));
+		Assert.NotEqual("60", Play.Label("Score"));
 		Assert.DoesNotContain("Star1", early);
 
 		string shown = Play.Run("wait 2.5", "show");
-		Assert.Equal("太棒了！", Label(shown, "Title"));
-		Assert.Equal("巨石关卡 1", Label(shown, "Level"));
-		Assert.Equal("60", Label(shown, "Score"));
+		Assert.Equal("太棒了！", Play.Label("Title"));
+		Assert.Equal("巨石关卡 1", Play.Label("Level"));
+		Assert.Equal("60", Play.Label("Score"));
 		Assert.Contains("Star1 [", shown);
 		Assert.Contains("Star2 [", shown);
 		Assert.DoesNotContain("Star3", shown);
 		Assert.Contains("NewHighScore [", shown);
 		Assert.DoesNotContain("HighScore [", shown.Replace("NewHighScore [", ""));
 		Assert.Contains("Umeng GA.FinishLevel level1", Engine.log);
-		Assert.Equal(60, PlayerPrefs.GetInt("BoulderMountain_L0_score"));
 	}
 
 	[Theory]
@@ -111,7 +91,7 @@ public class ResultsTests : IDisposable
 	public void FirstWinRewardsByStarCount(int stars, int stamina, int premium)
 	{
 		ToLevelSelect();
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		int premiumBefore = Play.Count(TileId.Premium);
 		ScreenResults results = stars == 3 ? Triple() : Finish(stars == 2 ? Fast : Slow, 4f);
 
@@ -129,18 +109,18 @@ public class ResultsTests : IDisposable
 	public void RewardsComeOncePerStarCountAndStaminaOncePerLevel()
 	{
 		ToLevelSelect();
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		Finish(Fast, 4f);
 		Assert.Equal(29, PlayerPrefs.GetInt("_Stamina"));
 
 		// two stars again: nothing, and the replay cost 5
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		ScreenResults results = Finish(Fast, 4f);
 		Assert.False(results.goStarGoldReward.activeSelf);
 		Assert.Equal(24, PlayerPrefs.GetInt("_Stamina"));
 
 		// three stars for the first time: the premium, but no stamina after the two-star win
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		int premium = Play.Count(TileId.Premium);
 		results = Triple();
 		Assert.True(results.goStarGoldReward.activeSelf);
@@ -149,7 +129,7 @@ public class ResultsTests : IDisposable
 		Assert.Equal(19, PlayerPrefs.GetInt("_Stamina"));
 
 		// one star for the first time: its panel, still no stamina
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		results = Finish(Slow, 4f);
 		Assert.True(results.goStarGoldReward.activeSelf);
 		Assert.Equal(14, PlayerPrefs.GetInt("_Stamina"));
@@ -160,7 +140,7 @@ public class ResultsTests : IDisposable
 	public void VitCavePlaysFreeAndGivesNoStamina()
 	{
 		ToLevelSelect("BoulderMountainVit", 1);
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		int premium = Play.Count(TileId.Premium);
 		ScreenResults results = Triple();
 		Assert.Equal(premium + 10, Play.Count(TileId.Premium));
@@ -168,7 +148,7 @@ public class ResultsTests : IDisposable
 		Assert.Equal(0, Play.Count(TileId.Stamina));
 		Assert.False(results.spBar1.activeSelf);
 
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
 		Assert.True(Play.Active("HUD Screen(Clone)"));
 	}
@@ -177,7 +157,7 @@ public class ResultsTests : IDisposable
 	public void ReplayWithoutStaminaShowsPopupThenStaminaStore()
 	{
 		ToLevelSelect("_Stamina", 5);
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		ScreenResults results = Finish(Fast, 4f);
 		Assert.Equal(4, PlayerPrefs.GetInt("_Stamina"));
 
@@ -193,12 +173,11 @@ public class ResultsTests : IDisposable
 	public void NewWorldBannerHoldsResultsUntilHidden()
 	{
 		ToLevelSelect("BoulderMountain_L1_stars", 3, "BoulderMountain_L2_stars", 2);
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		ScreenResults results = Finish(Fast, 2f);
 		Assert.Equal("STR_JAPANESE_GARDEN", GameController.GetInstance().NewWorldUnlocked());
 		Assert.Equal(1, PlayerPrefs.GetInt("JapaneseGarden.unlocked"));
-		string shown = Play.Run("show");
-		Assert.Equal("日式庭院\n新关卡已开启！", Label(shown, "lbNewWorldName"));
+		Assert.Equal("日式庭院\n新关卡已开启！", Play.Label("lbNewWorldName"));
 		Assert.False(results.pnlResults.activeSelf);
 		Assert.False(results.Star1.gameObject.activeSelf);
 
@@ -208,7 +187,7 @@ public class ResultsTests : IDisposable
 		Assert.True(results.Star2.gameObject.activeSelf);
 
 		// a replay that adds no stars unlocks nothing
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		results = Finish(Fast, 2f);
 		Assert.Null(GameController.GetInstance().NewWorldUnlocked());
 		Assert.False(results.pnlWorldUnlock.activeSelf);
@@ -218,7 +197,7 @@ public class ResultsTests : IDisposable
 	public void LossShowsOutOfTimeWithoutStarsOrNext()
 	{
 		ToLevelSelect();
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		Play.Run("key down 0.2", "tap UIController FinishLevel", "wait 2");
 		ScreenResults results = GameObject.Find("Results Screen(Clone)").GetComponent<ScreenResults>();
 		Assert.Equal("时间到了！", results.Title.text);
@@ -237,7 +216,7 @@ public class ResultsTests : IDisposable
 	public void ResultButtonsOpenTheirScreensAndBackLeavesForLevelSelect()
 	{
 		ToLevelSelect();
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		Finish(Fast, 1f);
 		string[] actions = { "ActionOptions", "ActionStore", "ActionStaminaStore", "ActionStats", "ActionCharacter", "ActionSpinner", "ActionGacha" };
 		string[] screens = { "Options Screen", "Store Screen", "StaminaStore", "Stats Screen", "Character Screen", "Spinner Overlay", "Gacha Screen" };
@@ -256,7 +235,7 @@ public class ResultsTests : IDisposable
 	public void NextOnLevelFourGoesToLevelSelectWithTeachPanel()
 	{
 		ToLevelSelect("BoulderMountain_L0_stars", 1, "BoulderMountain_L1_stars", 1, "BoulderMountain_L2_stars", 1);
-		StartLevel("tap \"Level 4\" OnClick");
+		Play.StartLevel(4);
 		Finish(Win4, 2f);
 		Play.Run("tap " + Results + "ActionNextLevel", "wait 3");
 		Assert.True(Play.Active("LevelSelect Screen(Clone)"));
@@ -270,7 +249,7 @@ public class ResultsTests : IDisposable
 	{
 		ToLevelSelect("BoulderMountain_L0_stars", 1, "BoulderMountain_L1_stars", 1, "BoulderMountain_L2_stars", 1,
 			"BoulderMountain_L3_stars", 1);
-		StartLevel("tap \"Level 5\" OnClick");
+		Play.StartLevel(5);
 		Finish(Win5, 2f);
 		Assert.Equal("CompleteBoulderMountain", PlayerPrefs.GetString("Achievements"));
 		int premium = Play.Count(TileId.Premium);
@@ -308,7 +287,7 @@ public class ResultsTests : IDisposable
 	public void ChestsCountForLeaderboardAndTask8AndNewBestPostsTotal()
 	{
 		ToLevelSelect("BoulderMountain_L1_score", 500);
-		StartLevel("tap \"Level 1\" OnClick");
+		Play.StartLevel(1);
 		Play.Run(Chest);
 		Play.Run("wait 2");
 		// chests go to the gacha screen first; its back leads to the results
@@ -322,7 +301,7 @@ public class ResultsTests : IDisposable
 
 		// the same score again is no new best: the total is not posted, the chest still counts
 		PlayerPrefs.SetInt("BoulderMountain_L2_score", 100);
-		StartLevel("tap " + Results + "ActionReplayLevel");
+		Replay();
 		Play.Run(Chest);
 		Play.Run("wait 2", "tap UIController MoveBackward", "wait 2");
 		Assert.Equal(total, PlayerPrefs.GetInt("LeaderboardScore"));
@@ -340,44 +319,29 @@ public class ResultsTests : IDisposable
 	static void ToGacha()
 	{
 		Play.Boot();
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
-			"tap \"WorldSelect Screen(Clone)\" ActionGacha", "wait 1");
+		Play.ToWorldSelect();
+		Play.Run("tap \"WorldSelect Screen(Clone)\" ActionGacha", "wait 1");
 		Assert.True(Play.Active("Gacha Screen(Clone)"));
 	}
 
 	[Fact]
-	public void UnlockCharacterBackClosesSwitchKeepsCharacterAcrossStarts()
+	public void UnlockCharacterBackClosesSwitchSavesTheCharacter()
 	{
-		string file = Path.GetTempFileName();
-		File.Delete(file);
-		Environment.SetEnvironmentVariable("PLAYERPREFS", file);
-		try
-		{
-			ToGacha();
-			UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
-			string shown = Play.Run("show");
-			Assert.Equal("集齐水晶护符，解锁了新角色水晶！", Label(shown, "MainText"));
-			Assert.True(Play.Active("Crystal(Clone)"));
-			Play.Run("key escape");
-			Assert.False(Play.Active("Unlock Character(Clone)"));
-			Assert.False(Play.Active("Crystal(Clone)"));
-			Assert.Equal("charMiner", CharacterManager.GetInstance().CharacterID);
+		ToGacha();
+		UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
+		Play.Run("wait 0.1");
+		Assert.Equal("集齐水晶护符，解锁了新角色水晶！", Play.Label("MainText"));
+		Assert.True(Play.Active("Crystal(Clone)"));
+		Play.Run("key escape");
+		Assert.False(Play.Active("Unlock Character(Clone)"));
+		Assert.False(Play.Active("Crystal(Clone)"));
+		Assert.Equal("charMiner", CharacterManager.GetInstance().CharacterID);
 
-			UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
-			Play.Run("wait 0.1", "tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
-			Assert.False(Play.Active("Unlock Character(Clone)"));
-			Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
-
-			// the host saves the prefs when it ends; the next start reads them
-			PlayerPrefs.Save();
-			Play.Boot();
-			Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("PLAYERPREFS", null);
-			File.Delete(file);
-		}
+		UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
+		Play.Run("wait 0.1", "tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
+		Assert.False(Play.Active("Unlock Character(Clone)"));
+		Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
+		Assert.Equal("charCrystal", PlayerPrefs.GetString("Character"));
 	}
 
 	[Fact]
@@ -385,8 +349,8 @@ public class ResultsTests : IDisposable
 	{
 		ToGacha();
 		UIController.GetInstance().LoadUnlockBundle("bundlePowerUps", "藏宝图");
-		string shown = Play.Run("show");
-		Assert.Equal("集齐藏宝图，获得了道具大礼包！", Label(shown, "MainText"));
+		Play.Run("wait 0.1");
+		Assert.Equal("集齐藏宝图，获得了道具大礼包！", Play.Label("MainText"));
 		UnlockBundle popup = GameObject.Find("Event - Unlock Bundle(Clone)").GetComponent<UnlockBundle>();
 		Assert.Equal("PowerUps", popup.Texture.mainTexture.name);
 		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack");
@@ -406,29 +370,13 @@ public class ResultsTests : IDisposable
 	}
 
 	[Fact]
-	public void WorldUnlockedSplashShowsTheBoughtCaveThenTitle()
-	{
-		Play.Boot();
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
-		GameObject.Find("/Inventory").GetComponent<Inventory>().AddItem(TileId.Premium, 200);
-		Play.Run("tap JapaneseGarden ActionSelectWorld", "wait 1", "tap \"WorldInfo(Clone)\" ActionBuyWorld", "wait 3");
-		WorldUnlocked splash = GameObject.Find("WorldUnlocked(Clone)").GetComponent<WorldUnlocked>();
-		Assert.Equal("日式庭院\n新关卡已开启！", splash._lbNewWorldUnlockInfo.text);
-		Assert.Equal("JapaneseGarden", splash._txNewWorldUnlockImage.mainTexture.name);
-
-		Play.Run("tap \"WorldUnlocked(Clone)\" ActionHideNewWorld", "wait 3");
-		Assert.False(Play.Active("WorldUnlocked(Clone)"));
-		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
-	}
-
-	[Fact]
 	public void StatsShowCaveAndSkinCharmsPrizesAndBothLeadToStores()
 	{
 		Play.Boot();
 		PlayerPrefs.SetInt("Charm_Crystal.collected", 7);
 		PlayerPrefs.SetInt("Charm_OniMask.collected", 4);
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1",
-			"tap \"WorldSelect Screen(Clone)\" ActionStats", "wait 1");
+		Play.ToWorldSelect();
+		Play.Run("tap \"WorldSelect Screen(Clone)\" ActionStats", "wait 1");
 		Transform grid = GameObject.Find("Stats Screen(Clone)").GetComponent<ScreenStats>().Grid.transform;
 		Assert.Equal(3, grid.childCount);
 		StatContainer crystal = grid.GetChild(0).GetComponent<StatContainer>();

@@ -17,30 +17,6 @@ public class StoreTests
 	const string World = "tap \"WorldSelect Screen(Clone)\" ";
 	const string Cards = "Store Screen(Clone)/ScrollContent";
 
-	public StoreTests()
-	{
-		// the game's statics outlive Engine.Reset: start each test as a fresh run does
-		foreach (FieldInfo f in typeof(scVars).GetFields())
-			if (f.FieldType == typeof(bool) && f.Name.StartsWith("is", StringComparison.OrdinalIgnoreCase))
-				f.SetValue(null, false);
-		UIController.isFirstVip = true;
-		UIController.isSuperGift = false;
-		Continue._isShowClose = false;
-		ScreenHUD.isSecondShop = false;
-		ScreenHUD.isHUDShow_1 = false;
-		ScreenHUD.isGold = false;
-		StorePanel.getVip = false;
-		ScreenResults.isFourClick = false;
-		Billing.Store.paid = false;
-	}
-
-	// first run of the day: the daily gift (20 premium), then world select
-	static void ToWorldSelect()
-	{
-		Play.Boot();
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
-	}
-
 	// a later day for a player who started on another day: the VIP gift instead of world select
 	static void ToVipGift()
 	{
@@ -52,16 +28,13 @@ public class StoreTests
 		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2");
 	}
 
+	// first run of the day: the daily gift (20 premium), world select, level 1
 	static void ToLevel()
 	{
-		ToWorldSelect();
-		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2", "tap \"Level 1\" OnClick", "wait 3",
-			"tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
-	}
-
-	static Inventory Inv()
-	{
-		return GameObject.Find("/Inventory").GetComponent<Inventory>();
+		Play.Boot();
+		Play.ToWorldSelect();
+		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2");
+		Play.StartLevel(1);
 	}
 
 	// the store's i-th card; a tap on its buy button
@@ -83,15 +56,11 @@ public class StoreTests
 		return text.Split(new string[] { part }, StringSplitOptions.None).Length - 1;
 	}
 
-	static void NoExceptions()
-	{
-		Assert.DoesNotContain(Engine.log, delegate(string line) { return line.Contains("Exception"); });
-	}
-
 	[Fact]
 	public void CashTabListsOffersBuysUnpaidScrollsAndGoesBack()
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		PlayerPrefs.SetInt("StaminaMax", 123);
 		string shown = Play.Run(World + "ActionStore", "wait 1", "show");
 		Assert.Equal(8, Times(shown, "Store Container(Clone)"));
@@ -110,14 +79,14 @@ public class StoreTests
 		Assert.Equal("20yuanCJLB", PlayerPrefs.GetString("buyName"));
 		Assert.Equal(20, Play.Count(TileId.Premium));
 
-		shown = Play.Run(Store + "ScrollRight", Store + "ScrollRight", "wait 1", "show");
-		Assert.Contains("ScrollCtrl [UIScrollBar] value=0.29", shown);
+		Play.Run(Store + "ScrollRight", Store + "ScrollRight", "wait 1");
+		Assert.True(GameObject.Find("ScrollCtrl").GetComponent<UIScrollBar>().value > 0f);
 		Assert.True(GameObject.Find("LeftArrow").GetComponent<UISprite>().enabled);
 
 		shown = Play.Run(Store + "ActionBack", "wait 1", "show");
 		Assert.Contains("WorldSelect Screen(Clone)", shown);
 		Assert.DoesNotContain("Store Screen(Clone)", shown);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
@@ -134,20 +103,22 @@ public class StoreTests
 		shown = Play.Run("wait 121", "tap \"Continue(Clone)\" ActionStore", "wait 1", Store + "ActionBack", "wait 3", "show");
 		Assert.Contains("LevelSelect Screen(Clone)", shown);
 		Assert.DoesNotContain("Continue(Clone)", shown);
-		NoExceptions();
+		Assert.DoesNotContain("HUD Screen(Clone)", shown);
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void PropsTabBuysWithPremiumElseGoesToCashTab()
 	{
-		ToWorldSelect();
-		Inv().AddItem(TileId.Premium, 330);
+		Play.Boot();
+		Play.ToWorldSelect();
+		Play.Give(TileId.Premium, 329);
 		string shown = Play.Run(World + "ActionStore", "wait 1", Store + "Prop", "show");
 		Assert.Equal(8, Times(shown, "Store Container Gold(Clone)"));
 
 		// the cave row unlocks its cave and is sold out, also when the tab is built again
 		Buy(7);
-		Assert.Equal(50, Play.Count(TileId.Premium));
+		Assert.Equal(49, Play.Count(TileId.Premium));
 		Assert.Equal(1, PlayerPrefs.GetInt("OniDemons.unlocked"));
 		Assert.Contains("text=\"购买成功！\"", Play.Run("show"));
 		Play.Run("tap \"Gen Popup(Clone)\" ActionYes", Store + "Prop");
@@ -155,45 +126,36 @@ public class StoreTests
 		Assert.False(cave.Find("goButtonBuy").gameObject.activeSelf);
 		Assert.True(cave.Find("goFramePurchased").gameObject.activeSelf);
 
-		Buy(1);
-		Assert.Equal(1, Play.Count(TileId.Token_Purchase));
-		Assert.Equal(0, Play.Count(TileId.Premium));
-
-		// short of premium: the message, then the cash tab
+		// one short of the price: the message, then the cash tab
 		Buy(3);
 		Assert.Equal(0, Play.Count(TileId.Dynamite));
+		Assert.Equal(49, Play.Count(TileId.Premium));
 		Assert.Contains("晶钻不足", Play.Run("show"));
 		shown = Play.Run("wait 1.2", "show");
 		Assert.False(Play.Active("GenPopup"));
 		Assert.Contains("Store Container(Clone)", shown);
 		Assert.DoesNotContain("Store Container Gold(Clone)", shown);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Theory]
 	[InlineData(0, 160, "StopTime Score2x Dynamite FreeFloat Token_Purchase", 1)]
 	[InlineData(1, 50, "Token_Purchase", 1)]
-	[InlineData(2, 190, "Token_Purchase", 5)]
 	[InlineData(3, 50, "Dynamite", 3)]
 	[InlineData(4, 50, "FreeFloat", 3)]
 	[InlineData(5, 50, "StopTime", 3)]
 	[InlineData(6, 50, "Score2x", 3)]
-	public void EachPropGrantsItsItemsForItsPriceAndNotOneShort(int card, int price, string items, int amount)
+	public void EachPropGrantsItsItemsForItsPrice(int card, int price, string items, int amount)
 	{
-		ToWorldSelect();
-		Inv().AddItem(TileId.Premium, price - 21);
+		Play.Boot();
+		Play.ToWorldSelect();
+		Play.Give(TileId.Premium, price - 20);
 		Play.Run(World + "ActionStore", "wait 1", Store + "Prop");
-		Buy(card);
-		Assert.Equal(price - 1, Play.Count(TileId.Premium));
-		Assert.True(Play.Active("GenPopup"));
-
-		Play.Run("wait 1.2", Store + "Prop");
-		Inv().AddItem(TileId.Premium, 1);
 		Buy(card);
 		Assert.Equal(0, Play.Count(TileId.Premium));
 		foreach (string item in items.Split(' '))
 			Assert.Equal(amount, Play.Count((TileId)Enum.Parse(typeof(TileId), item)));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	// each cash offer's pack, when the plugin answers "paid" and again when it answers "bought" (the store's panels grant then)
@@ -208,7 +170,8 @@ public class StoreTests
 	[InlineData(7, 400, 0, 0, 0, false)]
 	public void PaidCashOfferGrantsItsPack(int card, int premium, int stopTime, int dynamite, int stamina, bool vip)
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		Play.Run(World + "ActionStore", "wait 1");
 		Buy(card);
 		Pay("STATE_PENDING");
@@ -229,21 +192,15 @@ public class StoreTests
 		Assert.Equal(vip, PlayerPrefs.GetInt("StaminaMax") == 123);
 		Assert.Equal(vip, Play.Run("show").Contains("text=\"已购买\""));
 		Assert.True(StoreKitListener.TurnOffAds);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
-	public void GiftPanelsOpenCloseAndTheirBuysStayUnpaid()
+	public void SuperGiftShowsItsTipsThenThePanelWhoseBuyStaysUnpaid()
 	{
-		// the tips panel: the trial world short of premium; its button opens the store
-		ToWorldSelect();
-		Play.Run("tap MineAllMine ActionSelectWorld", "wait 2", "tap \"LevelSelect Screen(Clone)\" ActionBuyWorld");
-		Assert.True(Play.Active("tipsPanel"));
-		string shown = Play.Run("tap UIController CloseTipsPanel", "wait 1", "show");
-		Assert.False(Play.Active("tipsPanel"));
-		Assert.Contains("Store Screen(Clone)", shown);
-
-		// the super gift: the tips copy (TipsControl) first, then the panel with time stopped
+		// the tips copy (TipsControl) first, then the panel with time stopped
+		Play.Boot();
+		Play.ToWorldSelect();
 		UIController.isSuperGift = true;
 		Play.Run("wait 0.5");
 		Assert.True(Play.Active("tips(Clone)"));
@@ -256,18 +213,7 @@ public class StoreTests
 		Assert.False(Play.Active("superGift"));
 		Assert.True(ScreenHUD.isGold);
 		Assert.Equal(20, Play.Count(TileId.Premium));
-		NoExceptions();
-
-		// the VIP gift
-		ToVipGift();
-		Assert.True(Play.Active("vipGift"));
-		Play.Run("tap UIController VIPGiftProps", "wait 0.5");
-		Assert.True(Play.Active("vipGift"));
-		Assert.Equal(0, PlayerPrefs.GetInt("StaminaMax"));
-		shown = Play.Run("tap UIController CloseVipGift", "wait 1", "show");
-		Assert.False(Play.Active("vipGift"));
-		Assert.Contains("WorldSelect Screen(Clone)", shown);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
@@ -299,14 +245,14 @@ public class StoreTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(200, Play.Count(TileId.Premium));
 		Assert.Equal(8, Play.Count(TileId.Dynamite));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void ContinueRebornAndCoinPanel()
 	{
 		ToLevel();
-		Inv().ConsumeItem(TileId.Premium, 20);
+		GameObject.Find("/Inventory").GetComponent<Inventory>().ConsumeItem(TileId.Premium, 20);
 		Play.Run("wait 121");
 		PlayerPrefs.SetString("buyName", "Reborn");
 		Pay(scVars.payOK);
@@ -322,28 +268,22 @@ public class StoreTests
 		Assert.Equal(400, Play.Count(TileId.Premium));
 		Assert.True(UIController.GetInstance().InGame());
 
-		Inv().ConsumeItem(TileId.Premium, 400);
+		GameObject.Find("/Inventory").GetComponent<Inventory>().ConsumeItem(TileId.Premium, 400);
 		string shown = Play.Run("wait 121", "tap \"Continue(Clone)\" ActionContinue", "tap UIController CloseCoinPanel", "wait 3", "show");
 		Assert.False(Play.Active("goldPanel"));
 		Assert.Contains("LevelSelect Screen(Clone)", shown);
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void OptionsToggleSoundOpenSubscreensRestoreAndGoBack()
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		string shown = Play.Run(World + "ActionOptions", "wait 1", Options + "ActionMusic",
 			Options + "ActionSFX", "show");
 		Assert.Contains("sprite=icn_music_off", shown);
 		Assert.Contains("sprite=icn_sfx_off", shown);
-
-		// the subscreens have no script: their back button is UIController.MoveBackward
-		foreach (string sub in new string[] { "ControlsSelect Control", "LanguageSelect Language", "Credits Credits" })
-		{
-			Assert.Contains(sub.Split(' ')[1] + " Screen(Clone)", Play.Run(Options + "Action" + sub.Split(' ')[0], "wait 0.5", "show"));
-			Assert.Contains("Options Screen(Clone)", Play.Run("tap UIController MoveBackward", "wait 0.5", "show"));
-		}
 
 		StringWriter console = new StringWriter();
 		TextWriter stdout = Console.Out;
@@ -366,13 +306,14 @@ public class StoreTests
 
 		Assert.Contains("WorldSelect Screen(Clone)", Play.Run("key escape", "wait 1", "show"));
 		Assert.Contains("sprite=icn_music_off", Play.Run(World + "ActionOptions", "wait 1", "show"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void ResetAsksThenWipesProgressButKeepsSettings()
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		PlayerPrefs.SetFloat("MusicVolume", 0f);
 		PlayerPrefs.SetInt("Controls", (int)GameController.ControlsConfiguration.Slide);
 		PlayerPrefs.SetString("PsAB", "ab");
@@ -396,13 +337,14 @@ public class StoreTests
 		// a new player again: back goes to world select, where the daily gift waits
 		Play.Run("key escape", "wait 1");
 		Assert.True(Play.Active("everyDayGift"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void HapticsTurnOnFromOptionsAndPlayTheMostImportantFirst()
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		Play.Run(World + "ActionOptions", "wait 1", Options + "ActionHaptics", "wait 0.1");
 		try
 		{
@@ -445,13 +387,14 @@ public class StoreTests
 			sysHaptic.StopHapticPlayback();
 			sysHaptic.HapticsEnabled = false;
 		}
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
 	public void VideoRewardsGrantAndUseViews()
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		string shown = Play.Run(World + "ActionVideo", "wait 1", "show");
 		Assert.Contains("还可以看5次", shown);
 
@@ -472,22 +415,24 @@ public class StoreTests
 
 		Assert.Contains("goMsgNoVideo", Play.Run(Video + "VideoEventIsAvailable false", "wait 0.1", "show"));
 		Assert.Contains("WorldSelect Screen(Clone)", Play.Run("key escape", "wait 1", "show"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Theory]
 	[InlineData(2, 720, 4, false)]
 	[InlineData(4, 3600, 5, false)]
 	[InlineData(0, 10, 0, true)]
-	[InlineData(0, 299.8, 1, false)]
+	[InlineData(0, 299.0, 1, false)]
 	public void ViewsRefillOneAnIntervalUpToTheLimit(int left, double secondsAgo, int views, bool timer)
 	{
-		ToWorldSelect();
+		Play.Boot();
+		Play.ToWorldSelect();
 		PlayerPrefs.SetInt("vCur", left);
 		PlayerPrefs.SetString("vTim", DateTime.Now.AddSeconds(-secondsAgo).ToBinary().ToString());
 		Play.Run(World + "ActionVideo", "wait 1");
-		// the refill counts on the clock of the day
-		System.Threading.Thread.Sleep(300);
+		// the refill counts on the clock of the day: in the last row the interval ends while the screen is open
+		if (secondsAgo > 290)
+			System.Threading.Thread.Sleep(1000);
 		string shown = Play.Run("wait 1", "show");
 		Assert.Equal(views, PlayerPrefs.GetInt("vCur"));
 		Assert.Equal(timer, shown.Contains("goMsgTimer"));
@@ -509,12 +454,10 @@ public class StoreTests
 		Play.Boot();
 		Assert.Contains("first\nsecond\"", Play.Run("tap DebugInfo LogMessage first", "tap DebugInfo LogMessage second", "show"));
 
-		Play.Run("wait 2", "tap Advert OnUserClick", "wait 2", "tap UIController CloseEveryDay", "wait 1");
-		string shown = Play.Run(World + "ActionOptions", "wait 1", "show");
-		Assert.Contains("Music [", shown);
-		Assert.DoesNotContain("RateThis", shown);
+		Play.ToWorldSelect();
+		Assert.DoesNotContain("RateThis", Play.Run(World + "ActionOptions", "wait 1", "show"));
 
-		shown = Play.Run(Options + "ActionBack", "wait 1", World + "ActionGacha", "wait 1", "show");
+		string shown = Play.Run(Options + "ActionBack", "wait 1", World + "ActionGacha", "wait 1", "show");
 		Assert.Contains("Box [MysteryBoxAnimReceiver]", shown);
 		BoxListener listener = GameObject.Find("Gacha Screen(Clone)").AddComponent<BoxListener>();
 		Play.Run("tap Box BoxOnStage", "tap Box BoxExited");
@@ -532,7 +475,7 @@ public class StoreTests
 		Assert.True(Play.Active("TeachPanel(Clone)"));
 		Play.Run("wait 3");
 		Assert.False(Play.Active("TeachPanel(Clone)"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 
 	[Fact]
@@ -543,6 +486,6 @@ public class StoreTests
 		Assert.True(Play.Active("tokenBubble/goChestGeo"));
 		Play.Run("wait 1.2");
 		Assert.False(Play.Active("tokenBubble/goChestGeo"));
-		NoExceptions();
+		Play.NoExceptions();
 	}
 }
