@@ -42,6 +42,7 @@ public class ScreenHUD : MonoBehaviour
 	void OnDestroy()
 	{
 		InputCtrl.backPressedEvent -= ActionPause;
+		InputCtrl.backPressedEvent -= ActionEndFreeFloat;
 	}
 
 	void Update()

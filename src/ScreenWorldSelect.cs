@@ -74,10 +74,6 @@ public sealed class ScreenWorldSelect : ScreenBase
 		}
 	}
 
-	public override void OnNetworkError(string reason, System.Action callback)
-	{
-	}
-
 	public void ActionWorldSelect(string caveName, string world)
 	{
 		if (!bLockInput)

@@ -36,12 +36,10 @@ public static class StoreKitListener
 	}
 
 	public static void Purchase(string productId) {
-		Debug.Log("StoreKitListener.Purchase " + productId + " (" + sCurrentTrackingScreen + ")");
 		Billing.Store.Purchase(productId, PurchaseFinished);
 	}
 
 	public static void RestorePurchases(bool userInitiated) {
-		Debug.Log("StoreKitListener.RestorePurchases" + (userInitiated ? " (player)" : ""));
 		Billing.Store.Restore(RestoreFinished);
 	}
 
@@ -63,7 +61,6 @@ public static class StoreKitListener
 	}
 
 	private static void PurchaseFinished(bool success, string error) {
-		Debug.Log("StoreKitListener purchase " + (success ? "succeeded" : "failed: " + error));
 		if(success) {
 			if(purchaseSucceedsEvent != null) {
 				purchaseSucceedsEvent();
