@@ -40,6 +40,7 @@ public static class StoreKitListener
 	}
 
 	public static void RestorePurchases(bool userInitiated) {
+		Debug.Log("StoreKitListener.RestorePurchases" + (userInitiated ? " (player)" : ""));
 		Billing.Store.Restore(RestoreFinished);
 	}
 
