@@ -163,8 +163,13 @@ public class PlayTests : IDisposable
 		TileMagicWall wall = (TileMagicWall)At(2, 4);
 		TileBoulder boulder = (TileBoulder)At(2, 6);
 		TileMiasma miasma = (TileMiasma)At(2, 3);
-		// dig under the boulder and step on: it falls into the wall and comes out a diamond over the miasma
-		Play.Run("key right 0.2", "key right 0.2", "wait 1");
+		// dig under the boulder and step on: while the miasma is frozen the boulder rests on the wall,
+		// after the thaw it falls into the wall and comes out a diamond over the miasma
+		Play.Give(TileId.StopTime, 1);
+		Play.Run(Hud + "ActionStopTime", "key right 0.2", "key right 0.2", "wait 1");
+		Assert.IsType<TileBoulder>(At(2, 5));
+		Assert.False(miasma.IsKilled);
+		Play.Run("wait 4");
 		Assert.True(boulder.IsKilled);
 		Assert.True(miasma.IsKilled);
 		Assert.Single(Game.GetTile(new IntVector2(2, 3)).dynamicTiles);
@@ -179,7 +184,7 @@ public class PlayTests : IDisposable
 	}
 
 	[Fact]
-	public void MiasmaRisesAfterItsHoverTimeAndKills()
+	public void MiasmaRisesAfterItsHoverTimeAndKillsUnlessFrozen()
 	{
 		Open(4);
 		TileMiasma miasma = (TileMiasma)At(3, 3);
@@ -196,6 +201,27 @@ public class PlayTests : IDisposable
 		Play.Run("wait 0.5");
 		Assert.True(player.IsKilled);
 		Assert.Contains("Continue(Clone)", Play.Run("show"));
+		Play.NoExceptions();
+
+		// OniDemons level 3: miasma (3,2) under dirt below a demon's row; frozen, it lets the player
+		// into its cell unharmed, after the thaw it rises into the row and kills the demon
+		Play.Boot();
+		PlayerPrefs.SetInt("OniDemons.unlocked", 1);
+		PlayerPrefs.SetInt("OniDemons_L0_stars", 1);
+		PlayerPrefs.SetInt("OniDemons_L1_stars", 1);
+		Play.ToWorldSelect();
+		Play.Run("tap OniDemons ActionSelectWorld", "wait 2", "tap \"Level 3\" OnClick", "wait 3", "tap \"LevelIntro Overlay(Clone)\" ActionStart");
+		Play.Give(TileId.StopTime, 1);
+		miasma = (TileMiasma)At(3, 2);
+		player = Find<TilePlayer>();
+		TileOniDemon demon = Find<TileOniDemon>();
+		Play.Run(Hud + "ActionStopTime", "key down 0.2", "key right 0.2", "key down 0.4", "key right 0.2", "key down 0.2", "wait 0.5");
+		Assert.Equal(new IntVector2(3, 2), player.tileGridPosition);
+		Assert.False(player.IsKilled);
+		Play.Run("key left 0.2", "wait 5");
+		Assert.True(demon.IsKilled);
+		Assert.Equal(new IntVector2(3, 4), miasma.tileGridPosition);
+		Assert.False(player.IsKilled);
 	}
 
 	[Fact]
@@ -269,6 +295,12 @@ public class PlayTests : IDisposable
 		Assert.False(Game.IsFirstWin());
 		Assert.Equal(2, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
 		Assert.Equal(60, PlayerPrefs.GetInt("BoulderMountain_L0_score"));
+		// played again, the intro shows them
+		Play.Run("tap \"Results Screen(Clone)\" ActionReplayLevel", "wait 3");
+		Assert.Equal("60", Play.Label("lbBestScore"));
+		Assert.True(Play.Active("spStar2"));
+		Assert.False(Play.Active("spStar3"));
+		Play.NoExceptions();
 
 		// a better best stays
 		Open(1, "BoulderMountain_L0_stars", 3, "BoulderMountain_L0_score", 100);

@@ -62,6 +62,12 @@ public class ResultsTests : IDisposable
 		return Finish(Fast, 4f);
 	}
 
+	// level 1 won with one, two or three stars
+	static ScreenResults Win(int stars)
+	{
+		return stars == 3 ? Triple() : Finish(stars == 2 ? Fast : Slow, 4f);
+	}
+
 	[Fact]
 	public void WinCountsScoreUpThenShowsEarnedStarsAndNewBest()
 	{
@@ -93,7 +99,7 @@ public class ResultsTests : IDisposable
 		ToLevelSelect();
 		Play.StartLevel(1);
 		int premiumBefore = Play.Count(TileId.Premium);
-		ScreenResults results = stars == 3 ? Triple() : Finish(stars == 2 ? Fast : Slow, 4f);
+		ScreenResults results = Win(stars);
 
 		Assert.Equal(stars, GameController.GetInstance().GetStars());
 		Assert.Equal(25 + stamina, PlayerPrefs.GetInt("_Stamina"));
@@ -105,52 +111,62 @@ public class ResultsTests : IDisposable
 		Assert.Equal(stars, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
 	}
 
-	[Fact]
-	public void RewardsComeOncePerStarCountAndStaminaOncePerLevel()
+	// won first with two stars (4 stamina) or one (3), then that again, three, and the other one
+	[Theory]
+	[InlineData(2)]
+	[InlineData(1)]
+	public void RewardsComeOncePerStarCountAndStaminaOncePerLevel(int first)
 	{
 		ToLevelSelect();
 		Play.StartLevel(1);
-		Finish(Fast, 4f);
-		Assert.Equal(29, PlayerPrefs.GetInt("_Stamina"));
+		Win(first);
+		Assert.Equal(27 + first, PlayerPrefs.GetInt("_Stamina"));
 
-		// two stars again: nothing, and the replay cost 5
+		// the same stars again: nothing, and the replay cost 5
 		Replay();
-		ScreenResults results = Finish(Fast, 4f);
+		ScreenResults results = Win(first);
 		Assert.False(results.goStarGoldReward.activeSelf);
-		Assert.Equal(24, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(22 + first, PlayerPrefs.GetInt("_Stamina"));
 
-		// three stars for the first time: the premium, but no stamina after the two-star win
+		// three stars for the first time: the premium, but no stamina after the earlier win
 		Replay();
 		int premium = Play.Count(TileId.Premium);
 		results = Triple();
 		Assert.True(results.goStarGoldReward.activeSelf);
 		Assert.False(results.Panel3Star.activeSelf);
 		Assert.Equal(premium + 10, Play.Count(TileId.Premium));
-		Assert.Equal(19, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(17 + first, PlayerPrefs.GetInt("_Stamina"));
 
-		// one star for the first time: its panel, still no stamina
+		// the other count for the first time: its panel, still no stamina
 		Replay();
-		results = Finish(Slow, 4f);
+		results = Win(3 - first);
 		Assert.True(results.goStarGoldReward.activeSelf);
-		Assert.Equal(14, PlayerPrefs.GetInt("_Stamina"));
+		Assert.Equal(12 + first, PlayerPrefs.GetInt("_Stamina"));
 		Assert.Equal(3, PlayerPrefs.GetInt("BoulderMountain_L0_stars"));
 	}
 
-	[Fact]
-	public void VitCavePlaysFreeAndGivesNoStamina()
+	[Theory]
+	[InlineData(1, 0)]
+	[InlineData(2, 0)]
+	[InlineData(3, 10)]
+	public void VitCavePlaysFreeAndGivesNoStamina(int stars, int premium)
 	{
 		ToLevelSelect("BoulderMountainVit", 1);
 		Play.StartLevel(1);
-		int premium = Play.Count(TileId.Premium);
-		ScreenResults results = Triple();
-		Assert.Equal(premium + 10, Play.Count(TileId.Premium));
+		premium += Play.Count(TileId.Premium);
+		ScreenResults results = Win(stars);
+		Assert.True(results.goStarGoldReward.activeSelf);
+		Assert.Equal(premium, Play.Count(TileId.Premium));
 		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
 		Assert.Equal(0, Play.Count(TileId.Stamina));
 		Assert.False(results.spBar1.activeSelf);
 
+		// the replay is free; the same stars again give nothing
 		Replay();
 		Assert.Equal(30, PlayerPrefs.GetInt("_Stamina"));
-		Assert.True(Play.Active("HUD Screen(Clone)"));
+		results = Win(stars);
+		Assert.False(results.goStarGoldReward.activeSelf);
+		Assert.Equal(premium, Play.Count(TileId.Premium));
 	}
 
 	[Fact]
