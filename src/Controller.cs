@@ -93,11 +93,7 @@ public class Controller : MonoBehaviour
 			CaveInfo[] caves = WorldsInfo.Load().caves;
 			for (int i = 0; i < caves.Length; i++)
 			{
-				LevelFlow flow = LevelFlow.Load(caves[i].name);
-				for (int j = 0; j < flow.GetNumLevels(); j++)
-				{
-					stars += flow.GetNumStars(j);
-				}
+				stars += LevelFlow.Load(caves[i].name).GetTotalStars();
 			}
 			return stars;
 		}

@@ -25,6 +25,7 @@ public class GameController : MonoBehaviour
 	private PowerUpManager _powerUpManager = new PowerUpManager();
 	private ScreenHUD _hud;
 
+	private WorldsInfo _worlds;
 	private LevelFlow _levelFlow;
 	private int _level;
 	private LevelFlow.LevelInfo _levelInfo;
@@ -96,6 +97,7 @@ public class GameController : MonoBehaviour
 	public void InitLevel(LevelFlow.LevelInfo info, LevelFlow flow, int level)
 	{
 		DeinitLevel();
+		_worlds = WorldsInfo.Load();
 		_levelInfo = info;
 		_levelFlow = flow;
 		_level = level;
@@ -459,10 +461,9 @@ public class GameController : MonoBehaviour
 	public void CollectDiamond(TileDiamond diamond)
 	{
 		Kill(diamond, _player);
-		WorldsInfo worlds = WorldsInfo.Load();
-		_combo = Mathf.Min(_combo + 1, Mathf.Max(1, worlds.maxDiamondCombo));
+		_combo = Mathf.Min(_combo + 1, Mathf.Max(1, _worlds.maxDiamondCombo));
 		_comboTimeLeft = comboTime * GetCharacterBonus("combo", 100) / 100.0f;
-		int points = worlds.blueDiamondPoints * _combo;
+		int points = _worlds.blueDiamondPoints * _combo;
 		if (_score2xLeft > 0.0f)
 		{
 			points *= 2;
@@ -532,11 +533,10 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	private string UnlockWorldByStars(int starsBefore, int starsAfter)
 	{
-		WorldsInfo worlds = WorldsInfo.Load();
-		for (int i = 0; i < worlds.caves.Length; i++)
+		for (int i = 0; i < _worlds.caves.Length; i++)
 		{
-			CaveInfo cave = worlds.caves[i];
-			if (CaveInfo.IsStarUnlock(cave.type) && worlds.IsLocked(cave.name) && starsBefore < cave.starsRequired && starsAfter >= cave.starsRequired)
+			CaveInfo cave = _worlds.caves[i];
+			if (CaveInfo.IsStarUnlock(cave.type) && _worlds.IsLocked(cave.name) && starsBefore < cave.starsRequired && starsAfter >= cave.starsRequired)
 			{
 				WorldsInfo.Unlock(cave.name);
 				return cave.displayName;

@@ -49,6 +49,16 @@ public class LevelFlow
 		return PlayerPrefs.GetInt(name + "_L" + levelIndex + "_score");
 	}
 
+	public int GetTotalStars()
+	{
+		int total = 0;
+		for (int i = 0; i < levels.Length; i++)
+		{
+			total += GetNumStars(i);
+		}
+		return total;
+	}
+
 	public int GetTotalScore()
 	{
 		int total = 0;

@@ -34,11 +34,7 @@ public sealed class ScreenWorldSelect : ScreenBase
 			bool bPurchased = !CaveInfo.IsPaidUnlock(info.type) || WorldsInfo.IsPurchased(info.name);
 
 			LevelFlow flow = LevelFlow.Load(info.name);
-			int starsWon = 0;
-			for (int l = 0; l < flow.GetNumLevels(); ++l)
-			{
-				starsWon += flow.GetNumStars(l);
-			}
+			int starsWon = flow.GetTotalStars();
 
 			GameObject goPanel = NGUITools.AddChild(Grid.gameObject, _prefab);
 			goPanel.name = info.name;

@@ -117,11 +117,12 @@ public class ShowIentens : MonoBehaviour
 
 	void ShowIntents()
 	{
+		bool infinite = PlayerPrefs.GetInt(Controller.GetInstance().GetLevelFlow().name + "Vit") == 1;
 		// The count label changes only with the count, so the level select's "-5" preview stays.
 		if (intentsText != null && shownIntents != currentIntents)
 		{
 			shownIntents = currentIntents;
-			if (PlayerPrefs.GetInt(Controller.GetInstance().GetLevelFlow().name + "Vit") == 1)
+			if (infinite)
 			{
 				intentsText.text = "无限";
 			}
@@ -133,7 +134,7 @@ public class ShowIentens : MonoBehaviour
 
 		if (timeDownText != null)
 		{
-			if (currentIntents < GetMaxIntents() && PlayerPrefs.GetInt(Controller.GetInstance().GetLevelFlow().name + "Vit") != 1)
+			if (currentIntents < GetMaxIntents() && !infinite)
 			{
 				int seconds = Mathf.Max(0, Mathf.CeilToInt(secondsLeft));
 				timeDownText.text = string.Format("{0:D2}:{1:D2}", seconds / 60, seconds % 60);
