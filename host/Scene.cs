@@ -76,6 +76,7 @@ public static class Scene
 		goController.AddComponent<GachaManager>();
 		goController.AddComponent<AndroidManager>();
 		goController.AddComponent<ObjectPool>();
+		goController.AddComponent<showTime>();
 
 		ui.goFadeScrim = goScrim;
 		ui.BackgroundCamera = cameraController;

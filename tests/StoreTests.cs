@@ -108,33 +108,56 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void PropsTabBuysWithPremiumElseGoesToCashTab()
+	public void PropsTabSellsTheCaveForPremiumElseGoesToCashTab()
 	{
+		const string Cave = "tap \"Store Container Gold(Clone)#8\" ActionSelectItem";
 		Play.Boot();
 		Play.ToWorldSelect();
-		Play.Give(TileId.Premium, 329);
+		Play.Give(TileId.Premium, 279);
 		string shown = Play.Run(World + "ActionStore", "wait 1", Store + "Prop", "show");
 		Assert.Equal(8, Times(shown, "Store Container Gold(Clone)"));
 
-		// the cave row unlocks its cave and is sold out, also when the tab is built again
-		Buy(7);
-		Assert.Equal(49, Play.Count(TileId.Premium));
-		Assert.Equal(1, PlayerPrefs.GetInt("OniDemons.unlocked"));
-		Assert.Contains("text=\"购买成功！\"", Play.Run("show"));
-		Play.Run("tap \"Gen Popup(Clone)\" ActionYes", Store + "Prop");
-		Transform cave = GameObject.Find(Cards).transform.GetChild(7);
-		Assert.False(cave.Find("goButtonBuy").gameObject.activeSelf);
-		Assert.True(cave.Find("goFramePurchased").gameObject.activeSelf);
-
 		// one short of the price: the message, then the cash tab
-		Buy(3);
-		Assert.Equal(0, Play.Count(TileId.Dynamite));
-		Assert.Equal(49, Play.Count(TileId.Premium));
-		Assert.Contains("晶钻不足", Play.Run("show"));
+		Assert.Contains("晶钻不足", Play.Run(Cave, "show"));
+		Assert.Equal(0, PlayerPrefs.GetInt("OniDemons.unlocked"));
+		Assert.Equal(299, Play.Count(TileId.Premium));
 		shown = Play.Run("wait 1.2", "show");
 		Assert.False(Play.Active("GenPopup"));
 		Assert.Contains("Store Container(Clone)", shown);
 		Assert.DoesNotContain("Store Container Gold(Clone)", shown);
+
+		// the cave row unlocks its cave and is sold out, also when the tab is built again
+		Play.Give(TileId.Premium, 1);
+		Assert.Contains("text=\"购买成功！\"", Play.Run(Store + "Prop", Cave, "show"));
+		Assert.Equal(0, Play.Count(TileId.Premium));
+		Assert.Equal(1, PlayerPrefs.GetInt("OniDemons.unlocked"));
+		Play.Run("tap \"Gen Popup(Clone)\" ActionYes", Store + "Prop");
+		Transform cave = GameObject.Find(Cards).transform.GetChild(7);
+		Assert.False(cave.Find("goButtonBuy").gameObject.activeSelf);
+		Assert.True(cave.Find("goFramePurchased").gameObject.activeSelf);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void TapReachesButtonsButNoPaidGrant()
+	{
+		Play.Boot();
+		Play.ToWorldSelect();
+		string said = Play.Run(World + "ActionStore", "wait 1", "tap \"Store Container(Clone)#2\" ActionSelectItem",
+			"tap \"Store Container(Clone)#2\" BuyVIP", "tap UIController BuyVIPLBSucceeds",
+			"tap UIController GetJavaResulte_DX " + scVars.buyOK, "wait 0.2");
+		Assert.Contains("error: BuyVIP is not a button", said);
+		Assert.Contains("error: BuyVIPLBSucceeds is not a button", said);
+		Assert.Contains("error: GetJavaResulte_DX is not a button", said);
+		Assert.Equal("30yuanVIPLB", PlayerPrefs.GetString("buyName"));
+		Assert.Equal(20, Play.Count(TileId.Premium));
+		Assert.Equal(0, PlayerPrefs.GetInt("StaminaMax"));
+
+		// a private Action... handler is a button
+		Play.Run(Store + "ActionBack", "wait 1", "tap OniDemons ActionSelectWorld", "wait 0.5");
+		Assert.True(Play.Active("WorldInfo(Clone)"));
+		Play.Run("tap \"WorldInfo(Clone)\" ActionCloseWorldInfo", "wait 0.5");
+		Assert.False(Play.Active("WorldInfo(Clone)"));
 		Play.NoExceptions();
 	}
 
@@ -229,11 +252,12 @@ public class StoreTests
 		Assert.Equal(5, Play.Count(TileId.Dynamite));
 
 		// infinite stamina and every level of the world
-		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2", "tap \"LevelSelect Screen(Clone)\" PurchaseSucceedsDelegate");
+		Play.Run("tap BoulderMountain ActionSelectWorld", "wait 2");
+		GameObject.Find("LevelSelect Screen(Clone)").SendMessage("PurchaseSucceedsDelegate");
 		Pay(scVars.payOK);
 		Assert.Equal(1, PlayerPrefs.GetInt("BoulderMountainVit"));
 		Assert.Equal("无限", GameObject.Find("intentsText").GetComponent<UILabel>().text);
-		Play.Run("tap \"LevelSelect Screen(Clone)\" SucceedsDelegate");
+		GameObject.Find("LevelSelect Screen(Clone)").SendMessage("SucceedsDelegate");
 		Pay(scVars.buyOK);
 		Assert.Equal(1, PlayerPrefs.GetInt("BoulderMountainUnlockLevel"));
 

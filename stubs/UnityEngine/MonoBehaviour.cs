@@ -1,9 +1,7 @@
-// Stand-in for UnityEngine (MonoBehaviour, coroutines, WWW): Invoke by name and coroutines on scaled time.
+// Stand-in for UnityEngine (MonoBehaviour, coroutines, WWW): Invoke by name and coroutines on scaled time; WWW has no network.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -63,31 +61,16 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	// A real HTTP GET, done in the background; a coroutine that yields it resumes once it is done.
+	// The game's server can't be had here: a request makes no connection and is done at once with an error.
 	public class WWW
 	{
-		static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Task<string> _task;
 		readonly string _url;
 
-		public WWW(string url)
-		{
-			_url = url;
-			try { _task = _client.GetStringAsync(url); }
-			catch (Exception e) { _task = Task.FromException<string>(e); }
-		}
+		public WWW(string url) { _url = url; }
 
 		public string url { get { return _url; } }
-		public bool isDone { get { return _task.IsCompleted; } }
-		public string error
-		{
-			get
-			{
-				if (!_task.IsCompleted) return null;
-				if (_task.IsCanceled) return "Request timed out";
-				return _task.IsFaulted ? _task.Exception.GetBaseException().Message : null;
-			}
-		}
-		public string text { get { return _task.IsCompleted && !_task.IsFaulted && !_task.IsCanceled ? _task.Result : ""; } }
+		public bool isDone { get { return true; } }
+		public string error { get { return "no network"; } }
+		public string text { get { return ""; } }
 	}
 }
