@@ -14,6 +14,7 @@ public sealed class UnlockCharacter : MonoBehaviour
 
 	private void Start()
 	{
+		InputCtrl.PushWindowFocus(transform);
 		InputCtrl.backPressedEvent += ActionBack;
 	}
 
@@ -91,6 +92,7 @@ public sealed class UnlockCharacter : MonoBehaviour
 
 	void OnDestroy()
 	{
+		InputCtrl.PopWindowFocus(transform);
 		InputCtrl.backPressedEvent -= ActionBack;
 	}
 }

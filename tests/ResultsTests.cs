@@ -340,6 +340,89 @@ public class ResultsTests : IDisposable
 		Assert.True(Play.Active("Gacha Screen(Clone)"));
 	}
 
+	const string Gacha = "tap \"Gacha Screen(Clone)\" ";
+
+	static int CharmsCollected()
+	{
+		int collected = 0;
+		foreach(MysteryBox.CharmInfo charm in GachaManager.GetInstance().GetCharms())
+			collected += GachaManager.GetInstance().GetCharmsCollected(charm.ID);
+		return collected;
+	}
+
+	[Fact]
+	public void ChestWonInPlayOpensForOneCharmThenOpenWithNoChestDoesNothing()
+	{
+		ToLevelSelect();
+		Play.StartLevel(1);
+		Play.Run(Chest);
+		Play.Run("wait 2");
+		Assert.Equal("1", Play.Label("lbChests"));
+
+		Play.Run(Gacha + "ActionOpen");
+		Assert.Equal(1, CharmsCollected());
+		Assert.Equal(0, GachaManager.GetInstance().TotalTokens());
+		Assert.Equal("0", Play.Label("lbChests"));
+		Assert.StartsWith("1/", Play.Label("lbCharmCount"));
+
+		Play.Run(Gacha + "ActionOpen", "tap Box BoxExited");
+		Assert.Equal(1, CharmsCollected());
+		Assert.False(Play.Active("Box"));
+		Play.Run(Gacha + "ActionContinue", "wait 2");
+		Assert.True(Play.Active("Results Screen(Clone)"));
+	}
+
+	[Fact]
+	public void CrystalCollectionCompletedUnlocksTheCharacterAndItsTimeBonus()
+	{
+		const string Characters = "tap \"Character Screen(Clone)\" ";
+		ToLevelSelect("Charm_Crystal.collected", 4, "Charm_TreasureMap.collected", 3, "Charm_OniMask.collected", 10);
+		// one charm short: locked with its count, choosing it changes nothing
+		Play.Run("tap \"LevelSelect Screen(Clone)\" ActionCharacter", "wait 1", Characters + "ActionSelect 1");
+		Assert.Equal("4/5", Play.Label("Character 1/goLocked/lbCount"));
+		Assert.Equal("每关多10秒时间", Play.Label("Character 1/lbBonus"));
+		Assert.True(Play.Active("Character 0/goCurrent"));
+		Assert.Equal("charMiner", CharacterManager.GetInstance().CharacterID);
+
+		// the last charm: the unlock popup, which back closes alone
+		Play.Give(TileId.Token_Reward, 1);
+		Play.Run("key escape", "wait 1", "tap \"LevelSelect Screen(Clone)\" ActionGacha", "wait 1", Gacha + "ActionOpen", "wait 0.1");
+		Assert.Equal("集齐水晶护符，解锁了新角色水晶！", Play.Label("MainText"));
+		Assert.True(CharacterManager.GetInstance().NewCharacterAvailable);
+		Play.Run("key escape");
+		Assert.False(Play.Active("Unlock Character(Clone)"));
+		Assert.True(Play.Active("Gacha Screen(Clone)"));
+
+		Play.Run(Gacha + "ActionContinue", "wait 1", "tap \"LevelSelect Screen(Clone)\" ActionCharacter", "wait 1", Characters + "ActionSelect 1");
+		Assert.False(CharacterManager.GetInstance().NewCharacterAvailable);
+		Assert.False(Play.Active("Character 1/goLocked"));
+		Assert.True(Play.Active("Character 1/goCurrent"));
+		Assert.Equal("charCrystal", PlayerPrefs.GetString("Character"));
+		Play.Run("key escape", "wait 1");
+		Play.StartLevel(1);
+		Assert.True(GameController.GetInstance().GetTimeLeft() > 120f);
+	}
+
+	[Fact]
+	public void TreasureMapCollectionCompletedGivesItsBundleThenNothingIsLeftToDraw()
+	{
+		ToGacha();
+		PlayerPrefs.SetInt("Charm_Crystal.collected", 5);
+		PlayerPrefs.SetInt("Charm_TreasureMap.collected", 2);
+		PlayerPrefs.SetInt("Charm_OniMask.collected", 10);
+		Play.Give(TileId.Token_Purchase, 1);
+		int premium = Play.Count(TileId.Premium);
+		Play.Run(Gacha + "ActionOpen", "wait 0.1");
+		Assert.Equal("集齐藏宝图，获得了晶钻宝藏！", Play.Label("MainText"));
+		Assert.Equal(premium + 100, Play.Count(TileId.Premium));
+		Assert.Equal(0, Play.Count(TileId.Token_Purchase));
+		Assert.Equal("1", Play.Label("lbChests"));
+
+		Play.Run(Gacha + "ActionOpen");
+		Assert.Equal(1, Play.Count(TileId.Token));
+		Assert.Equal(3, GachaManager.GetInstance().GetCharmsCollected("Charm_TreasureMap"));
+	}
+
 	[Fact]
 	public void UnlockCharacterBackClosesSwitchSavesTheCharacter()
 	{
