@@ -63,7 +63,7 @@ public sealed class ScreenGacha : ScreenBase
 		spCharm.spriteName = drawn.iconname;
 		lbCharmCount.text = collected + "/" + drawn.totalAvailable;
 
-		// the charm that completes a collection gives its reward; world select reads a completed cave's
+		// the charm that completes a collection gives its reward
 		bool completed = collected == drawn.totalAvailable;
 		string charmName = Localization.Get(drawn.ID);
 		if (completed && 0 != (drawn.type & MysteryBox.BoxAttribute.UNLOCKSKIN))
@@ -75,6 +75,10 @@ public sealed class ScreenGacha : ScreenBase
 		{
 			BundlesInfo.Load().RewardBundle(drawn.reward);
 			UIController.GetInstance().LoadUnlockBundle(drawn.reward, charmName);
+		}
+		else if (completed && 0 != (drawn.type & MysteryBox.BoxAttribute.UNLOCKCAVE))
+		{
+			WorldsInfo.Unlock(drawn.reward);
 		}
 		ShowChests();
 		UIRoot.Broadcast("OnUpdateInventory");

@@ -404,7 +404,7 @@ public class ResultsTests : IDisposable
 	}
 
 	[Fact]
-	public void TreasureMapCollectionCompletedGivesItsBundleThenNothingIsLeftToDraw()
+	public void CompletedCollectionsGiveTheBundleAndTheCaveThenNothingIsLeftToDraw()
 	{
 		ToGacha();
 		PlayerPrefs.SetInt("Charm_Crystal.collected", 5);
@@ -418,6 +418,12 @@ public class ResultsTests : IDisposable
 		Assert.Equal(0, Play.Count(TileId.Token_Purchase));
 		Assert.Equal("1", Play.Label("lbChests"));
 
+		// the bundle's chest completes the cave's collection
+		PlayerPrefs.SetInt("Charm_OniMask.collected", 9);
+		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack", Gacha + "ActionOpen");
+		Assert.Equal(1, PlayerPrefs.GetInt("OniDemons.unlocked"));
+
+		Play.Give(TileId.Token, 1);
 		Play.Run(Gacha + "ActionOpen");
 		Assert.Equal(1, Play.Count(TileId.Token));
 		Assert.Equal(3, GachaManager.GetInstance().GetCharmsCollected("Charm_TreasureMap"));
