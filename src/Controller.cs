@@ -125,6 +125,7 @@ public class Controller : MonoBehaviour
 		LoadCurrentLevel();
 		GetGameController().ReadyToStart();
 		GetGameController().enabled = true;
+		UIController.GetInstance().ResetTutorial();
 		UIController.GetInstance().LoadIntroOverlay();
 	}
 

@@ -11,11 +11,13 @@ public class TutorialPopup : MonoBehaviour
 	public void StartTutorial(string tutorialName)
 	{
 		lbText.text = Localization.Get("STR_" + tutorialName.ToUpper().Replace(' ', '_'));
+		InputCtrl.PushWindowFocus(transform);
 		InputCtrl.backPressedEvent += ActionClose;
 	}
 
 	public void ActionClose()
 	{
+		InputCtrl.PopWindowFocus(transform);
 		InputCtrl.backPressedEvent -= ActionClose;
 		SoundManager.PlaySfx("UI/SFX/Select");
 		UIController.GetInstance().UnloadTutorial();
@@ -23,6 +25,7 @@ public class TutorialPopup : MonoBehaviour
 
 	void OnDestroy()
 	{
+		InputCtrl.PopWindowFocus(transform);
 		InputCtrl.backPressedEvent -= ActionClose;
 	}
 }

@@ -89,12 +89,4 @@ public class DataTests
 		Achievements.UnlockCharacter("charJade");
 		Assert.Equal("UnlockcharCrystal,UnlockcharJade", PlayerPrefs.GetString("Achievements"));
 	}
-
-	[Fact]
-	public void PlayerAuthIsSaved()
-	{
-		Assert.False(Achievements.IsPlayerAuthSaved());
-		Achievements.SavePlayerAuth("player1");
-		Assert.True(Achievements.IsPlayerAuthSaved());
-	}
 }

@@ -488,6 +488,24 @@ public class PlayTests : IDisposable
 	}
 
 	[Fact]
+	public void BackClosesTheMoveTutorialWithoutPausing()
+	{
+		Open(2);
+		Assert.False(Play.Active("Tutorial Move(Clone)"));
+		Assert.False(Play.Active("Pause Screen(Clone)"));
+		Assert.Equal(UIController.State.InGame, State);
+	}
+
+	[Fact]
+	public void RestartPutsTheOverlayBackAtItsFirstStep()
+	{
+		Open(1);
+		Play.Run(Win1[0], Win1[1], Win1[2], Win1[3], Win1[4], Win1[5], Win1[6], Win1[7], Win1[8]);
+		Play.Run(Hud + "ActionPause", Pause + "ActionRestart", "wait 1", "tap \"LevelIntro Overlay(Clone)\" ActionStart", "key escape");
+		Assert.Equal("收集足够的钻石打开出口", Play.Label("lbText"));
+	}
+
+	[Fact]
 	public void CameraFollowsInsideTheLevelShakesAndPansBack()
 	{
 		Open(1);

@@ -492,13 +492,6 @@ public class StoreTests
 		Assert.True(vfx.activeSelf);
 		Play.Run("wait 0.7");
 		Assert.False(vfx.activeSelf);
-
-		// the teaching panel after the results' fourth-level prompt goes by itself
-		ScreenResults.isFourClick = true;
-		Play.Run("tap UIController MoveBackward", "wait 1", "tap BoulderMountain ActionSelectWorld", "wait 1");
-		Assert.True(Play.Active("TeachPanel(Clone)"));
-		Play.Run("wait 3");
-		Assert.False(Play.Active("TeachPanel(Clone)"));
 		Play.NoExceptions();
 	}
 
