@@ -175,16 +175,19 @@ public class MenuTests
 	{
 		Play.Boot();
 		ToWorldSelect();
-		Assert.Contains("UnlockNowText [UILabel] text=\"提前解锁 300\"", Run("tap OniDemons ActionSelectWorld", "wait 0.5", "show"));
-		Run("tap \"WorldInfo(Clone)\" ActionBuyWorld");
-		Assert.True(Play.Active("GenPopup"));
+		// a locked cave after a locked one offers no early unlock
+		string info = Run("tap OniDemons ActionSelectWorld", "wait 0.5", "show");
+		Assert.Contains("goLastButton", info);
+		Assert.DoesNotContain("UnlockNow", info.Substring(info.IndexOf("WorldInfo(Clone)")));
+		info = Run("key escape", "wait 0.5", "tap JapaneseGarden ActionSelectWorld", "wait 0.5", "tap \"WorldInfo(Clone)\" ActionBuyWorld", "show");
+		Assert.Contains("lbMessage [UILabel] text=\"晶钻不足，先去购买晶钻吧\"", info);
 		Run("wait 1");
 		Assert.True(Play.Active("Store Screen(Clone)"));
-		Assert.Equal(0, PlayerPrefs.GetInt("OniDemons.unlocked"));
+		Assert.Equal(0, PlayerPrefs.GetInt("JapaneseGarden.unlocked"));
 
 		Run("key escape", "wait 1");
 		Assert.True(Play.Active("WorldSelect Screen(Clone)"));
-		Assert.Equal("btn_level_locked", World("OniDemons").Frame.spriteName);
+		Assert.Equal("btn_level_locked", World("JapaneseGarden").Frame.spriteName);
 		Run("key escape", "wait 1");
 		Assert.Equal(State.InTitle, Now());
 		Assert.True(Play.Active("Title Screen(Clone)"));
