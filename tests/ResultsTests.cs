@@ -358,6 +358,7 @@ public class ResultsTests : IDisposable
 		Play.Run(Chest);
 		Play.Run("wait 2");
 		Assert.Equal("1", Play.Label("lbChests"));
+		Assert.True(Play.Active("Box"));
 
 		Play.Run(Gacha + "ActionOpen");
 		Assert.Equal(1, CharmsCollected());

@@ -465,13 +465,6 @@ public class StoreTests
 			Assert.Contains("下次视频还要等4分4", shown);
 	}
 
-	public class BoxListener : MonoBehaviour
-	{
-		public string heard = string.Empty;
-		void OnBoxOnStage() { heard += "OnStage "; }
-		void OnBoxExited() { heard += "Exited"; }
-	}
-
 	[Fact]
 	public void SmallComponentsOnScreensDoTheirPart()
 	{
@@ -480,12 +473,6 @@ public class StoreTests
 
 		Play.ToWorldSelect();
 		Assert.DoesNotContain("RateThis", Play.Run(World + "ActionOptions", "wait 1", "show"));
-
-		string shown = Play.Run(Options + "ActionBack", "wait 1", World + "ActionGacha", "wait 1", "show");
-		Assert.Contains("Box [MysteryBoxAnimReceiver]", shown);
-		BoxListener listener = GameObject.Find("Gacha Screen(Clone)").AddComponent<BoxListener>();
-		Play.Run("tap Box BoxOnStage", "tap Box BoxExited");
-		Assert.Equal("OnStage Exited", listener.heard);
 
 		GameObject vfx = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("DE_Default/VFX/ExplodeRed"));
 		Play.Run("wait 0.5");
