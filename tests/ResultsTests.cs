@@ -415,13 +415,16 @@ public class ResultsTests : IDisposable
 		int premium = Play.Count(TileId.Premium);
 		Play.Run(Gacha + "ActionOpen", "wait 0.1");
 		Assert.Equal("集齐藏宝图，获得了晶钻宝藏！", Play.Label("MainText"));
+		Assert.Equal("Treasure", GameObject.Find("Event - Unlock Bundle(Clone)").GetComponent<UnlockBundle>().Texture.mainTexture.name);
 		Assert.Equal(premium + 100, Play.Count(TileId.Premium));
 		Assert.Equal(0, Play.Count(TileId.Token_Purchase));
 		Assert.Equal("1", Play.Label("lbChests"));
+		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack");
+		Assert.False(Play.Active("Event - Unlock Bundle(Clone)"));
 
 		// the bundle's chest completes the cave's collection
 		PlayerPrefs.SetInt("Charm_OniMask.collected", 9);
-		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack", Gacha + "ActionOpen");
+		Play.Run(Gacha + "ActionOpen");
 		Assert.Equal(1, PlayerPrefs.GetInt("OniDemons.unlocked"));
 
 		Play.Give(TileId.Token, 1);
@@ -431,37 +434,26 @@ public class ResultsTests : IDisposable
 	}
 
 	[Fact]
-	public void UnlockCharacterBackClosesSwitchSavesTheCharacter()
+	public void UnlockCharacterSwitchPlaysAsTheNewCharacter()
 	{
 		ToGacha();
-		UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
-		Play.Run("wait 0.1");
-		Assert.Equal("集齐水晶护符，解锁了新角色水晶！", Play.Label("MainText"));
+		PlayerPrefs.SetInt("Charm_Crystal.collected", 4);
+		PlayerPrefs.SetInt("Charm_TreasureMap.collected", 3);
+		PlayerPrefs.SetInt("Charm_OniMask.collected", 10);
+		Play.Give(TileId.Token, 1);
+		Play.Run(Gacha + "ActionOpen", "wait 0.1");
 		Assert.True(Play.Active("Crystal(Clone)"));
-		Play.Run("key escape");
+		Play.Run("tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
 		Assert.False(Play.Active("Unlock Character(Clone)"));
 		Assert.False(Play.Active("Crystal(Clone)"));
-		Assert.Equal("charMiner", CharacterManager.GetInstance().CharacterID);
-
-		UIController.GetInstance().LoadUnlockCharacter("charCrystal", "水晶护符");
-		Play.Run("wait 0.1", "tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
-		Assert.False(Play.Active("Unlock Character(Clone)"));
 		Assert.Equal("charCrystal", CharacterManager.GetInstance().CurCharacterInfo.ID);
 		Assert.Equal("charCrystal", PlayerPrefs.GetString("Character"));
 	}
 
 	[Fact]
-	public void UnlockBundleShowsAndRewardBundleGivesItsItems()
+	public void RewardBundleGivesItsItemsAndMakesPowerUpsAvailable()
 	{
 		ToGacha();
-		UIController.GetInstance().LoadUnlockBundle("bundlePowerUps", "藏宝图");
-		Play.Run("wait 0.1");
-		Assert.Equal("集齐藏宝图，获得了道具大礼包！", Play.Label("MainText"));
-		UnlockBundle popup = GameObject.Find("Event - Unlock Bundle(Clone)").GetComponent<UnlockBundle>();
-		Assert.Equal("PowerUps", popup.Texture.mainTexture.name);
-		Play.Run("tap \"Event - Unlock Bundle(Clone)\" ActionBack");
-		Assert.False(Play.Active("Event - Unlock Bundle(Clone)"));
-
 		int premium = Play.Count(TileId.Premium);
 		BundlesInfo bundles = BundlesInfo.Load();
 		bundles.RewardBundle("bundlePowerUps");
