@@ -350,6 +350,16 @@ public class ResultsTests : IDisposable
 		return collected;
 	}
 
+	// on the gacha screen: these charm counts, one chest of that kind, opened
+	static void OpenWith(int crystal, int map, int oni, TileId chest)
+	{
+		PlayerPrefs.SetInt("Charm_Crystal.collected", crystal);
+		PlayerPrefs.SetInt("Charm_TreasureMap.collected", map);
+		PlayerPrefs.SetInt("Charm_OniMask.collected", oni);
+		Play.Give(chest, 1);
+		Play.Run(Gacha + "ActionOpen", "wait 0.1");
+	}
+
 	[Fact]
 	public void ChestWonInPlayOpensForOneCharmThenOpenWithNoChestDoesNothing()
 	{
@@ -408,12 +418,8 @@ public class ResultsTests : IDisposable
 	public void CompletedCollectionsGiveTheBundleAndTheCaveThenNothingIsLeftToDraw()
 	{
 		ToGacha();
-		PlayerPrefs.SetInt("Charm_Crystal.collected", 5);
-		PlayerPrefs.SetInt("Charm_TreasureMap.collected", 2);
-		PlayerPrefs.SetInt("Charm_OniMask.collected", 10);
-		Play.Give(TileId.Token_Purchase, 1);
 		int premium = Play.Count(TileId.Premium);
-		Play.Run(Gacha + "ActionOpen", "wait 0.1");
+		OpenWith(5, 2, 10, TileId.Token_Purchase);
 		Assert.Equal("集齐藏宝图，获得了晶钻宝藏！", Play.Label("MainText"));
 		Assert.Equal("Treasure", GameObject.Find("Event - Unlock Bundle(Clone)").GetComponent<UnlockBundle>().Texture.mainTexture.name);
 		Assert.Equal(premium + 100, Play.Count(TileId.Premium));
@@ -437,11 +443,7 @@ public class ResultsTests : IDisposable
 	public void UnlockCharacterSwitchPlaysAsTheNewCharacter()
 	{
 		ToGacha();
-		PlayerPrefs.SetInt("Charm_Crystal.collected", 4);
-		PlayerPrefs.SetInt("Charm_TreasureMap.collected", 3);
-		PlayerPrefs.SetInt("Charm_OniMask.collected", 10);
-		Play.Give(TileId.Token, 1);
-		Play.Run(Gacha + "ActionOpen", "wait 0.1");
+		OpenWith(4, 3, 10, TileId.Token);
 		Assert.True(Play.Active("Crystal(Clone)"));
 		Play.Run("tap \"Unlock Character(Clone)\" ActionSwitchCharacter");
 		Assert.False(Play.Active("Unlock Character(Clone)"));
