@@ -208,6 +208,7 @@ public sealed class AStar<T>
 		_start = start;
 
 		path = null;
+		_closedList.Clear();
 		_openList.Insert(start);
 	}
 

@@ -61,7 +61,7 @@ public sealed class Achievements
 			// second Replace then catches a last entry, which has no comma. For example, removing
 			// b from "a,b,c" gives "a,c".
 			all_queued = all_queued.Replace(achievement + ",", string.Empty);
-			all_queued = all_queued.Replace(achievement, string.Empty);
+			all_queued = all_queued.Replace(achievement, string.Empty).TrimEnd(',');
 			PlayerPrefs.SetString("Achievements", all_queued);
 			PlayerPrefs.Save();
 		}
@@ -72,7 +72,7 @@ public sealed class Achievements
 		string all_queued = PlayerPrefs.GetString("Achievements");
 		char[] delimiters = { ',' };
 		// Every queued id is reported again. Ids leave the queue only through ReportSucceeded.
-		string[] achievement_ids = all_queued.Split(delimiters);
+		string[] achievement_ids = all_queued.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
 		for (int i = 0; i < achievement_ids.Length; i++)
 		{
 			ReportAchievement(achievement_ids[i]);

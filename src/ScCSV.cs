@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -25,7 +26,7 @@ public sealed class scCSV
 	
 	public void LoadCSVFromString(string sRawData, bool bHasHeader = true)
 	{
-		// Splits on '\n' only. A trailing '\r' on data cells is removed by the Trim further down.
+		// Splits on '\n' only. A trailing '\r' is cut from each data line and trimmed from the header names.
 		string[] asLines = sRawData.Split("\n"[0]);
 		string[] asCells = asLines[0].Split(","[0]);
 		arHeader = new string[asCells.Length];
@@ -41,7 +42,7 @@ public sealed class scCSV
 			bHeaderIsLoaded = true;
 			for(int xx=0;xx<iColCount;xx++)
 			{
-				arHeader[xx] = asCells[xx].ToLower();
+				arHeader[xx] = asCells[xx].Trim().ToLower();
 			}
 		}
 		
@@ -49,7 +50,7 @@ public sealed class scCSV
 		{
 			// Every data row needs at least as many cells as the first line, or the copy below
 			// throws. Extra cells are ignored.
-			asCells = asLines[xx].Split( ","[0] );	
+			asCells = asLines[xx].TrimEnd("\r"[0]).Split( ","[0] );	
 			
 			// Rows whose first cell is empty are dropped, which covers blank lines and a trailing
 			// newline.
@@ -116,13 +117,13 @@ public sealed class scCSV
 	public int GetInt(int iRow, int iCol)
 	{
 		// An out-of-range cell comes back empty, which int.Parse rejects with a FormatException.
-		// float.Parse also follows the device culture.
+		// float.Parse reads the data's dots whatever the device culture.
 		return int.Parse( Get (iRow, iCol) );	
 	}
 	
 	public float GetFloat(int iRow, int iCol)
 	{
-		return float.Parse( Get (iRow, iCol) );
+		return float.Parse( Get (iRow, iCol), CultureInfo.InvariantCulture );
 	}
 	
 	public bool GetBool(int iRow, int iCol)
@@ -170,7 +171,7 @@ public sealed class scCSV
 	
 	public float GetFloat(int iRow, string sColName)
 	{
-		return float.Parse( Get (iRow, sColName) );
+		return float.Parse( Get (iRow, sColName), CultureInfo.InvariantCulture );
 	}
 	
 	public bool GetBool(int iRow, string sColName)

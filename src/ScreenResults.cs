@@ -731,7 +731,7 @@ public sealed class ScreenResults : ScreenBase
             // starting 1 second later.
             GenPopupNew.SetActive(true);
             SoundManager.PlaySfx("UI/SFX/Locked");
-            InvokeRepeating("ActionBack", 1, 0);
+            Invoke("ActionBack", 1);
         }
     }
     void ActionBack()

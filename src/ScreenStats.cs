@@ -34,6 +34,7 @@ public sealed class ScreenStats : ScreenBase
             {
                 GameObject goBlank = new GameObject();
                 NGUITools.AddChild(Grid.gameObject, goBlank);
+                Destroy(goBlank);
 
             }
 

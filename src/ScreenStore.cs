@@ -457,8 +457,9 @@ public sealed class ScreenStore: ScreenBase {
   
   void OnDestroy() {
     
-    // Price handlers are removed by the price callbacks and by CleanupAndMoveForward.
+    // Price handlers are removed here too, in case the screen goes before the price reply.
     InputCtrl.backPressedEvent -= ActionBack;
+    RemoveStoreKitCallbacks();
 
   }
 }

@@ -335,16 +335,17 @@ public sealed class ScreenVideoPlayer : ScreenBase {
         }
       }
 
-      // Always query for offer rewards
-      fCheckForOfferRewardTimer -= Time.unscaledDeltaTime;
-      if(0>fCheckForOfferRewardTimer) {
-        // Reset query timer
-        fCheckForOfferRewardTimer = 60f;
-        // The last active control is saved so OnPanelOfferClose can give focus back to it.
-        navRememberLastControl = scVars.scLastActiveControl;
-        if(scOfferConnect.CompleteOffers()) {
-          iShowMessageNextUpdate = 1;
-        }
+    }
+
+    // Always query for offer rewards
+    fCheckForOfferRewardTimer -= Time.unscaledDeltaTime;
+    if(0>fCheckForOfferRewardTimer) {
+      // Reset query timer
+      fCheckForOfferRewardTimer = 60f;
+      // The last active control is saved so OnPanelOfferClose can give focus back to it.
+      navRememberLastControl = scVars.scLastActiveControl;
+      if(scOfferConnect.CompleteOffers()) {
+        iShowMessageNextUpdate = 1;
       }
     }
   }

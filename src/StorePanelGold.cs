@@ -276,7 +276,7 @@ public sealed class StorePanelGold : MonoBehaviour
 			SoundManager.PlaySfx ("UI/SFX/Locked");
 			
 			screenStore.GenPopup.SetActive(true);//专属弹框节点
-			InvokeRepeating("ActionBack11",1f,0f);
+			Invoke("ActionBack11",1f);
 		}
 	}
 	void ActionBack11()

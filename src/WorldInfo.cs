@@ -111,7 +111,7 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 	
 	void ActionCloseWorldInfo()
 	{
-		// Any exception thrown while closing is discarded here.
+		// Any exception thrown while closing is logged here.
 		try 
 		{
 			if (null != transform)
@@ -122,9 +122,9 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 				
 			}
 		} 
-		catch 
+		catch (System.Exception e)
 		{
-			
+			Debug.LogException(e);
 		}
 	}	
 	
@@ -161,7 +161,7 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 			SoundManager.PlaySfx("UI/SFX/Locked");
 			GenPopup.SetActive (true);
 			// The message shows for one second, then the store opens.
-			InvokeRepeating("ActionBack11",1f,0f);
+			Invoke("ActionBack11",1f);
 		}
 	}
 
@@ -195,5 +195,6 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 
 	void OnDestroy()
 	{
+		InputCtrl.backPressedEvent -= ActionCloseWorldInfo;
 	}
 }

@@ -76,12 +76,12 @@ IEnumerator getServerDate(string _result)
          if ( getData.error == null ) {
 
            //结果转换为string
-           _result =  getData.text;     
+           serviceTime =  getData.text;     
 
 
          } else
          {
-           _result = string.Empty;
+           serviceTime = string.Empty;
           Debug.Log("联网失败！");
          }
 

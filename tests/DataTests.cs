@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,25 @@ public class DataTests
 		Assert.Equal(0, csv.Find("Gold"));
 		Assert.Equal(-1, csv.Find("silver"));
 		Assert.Throws<FormatException>(delegate { csv.GetInt(1, "Count"); });
+
+		// Windows line endings with a blank line, read where the decimal mark is a comma
+		csv.LoadCSVFromString("Id,Price\r\ngold,1.5\r\n\r\ngem,2\r\n");
+		Assert.Equal(2, csv.Length());
+		Assert.Equal("2", csv.Get(1, "price"));
+		CultureInfo device = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		device.NumberFormat.NumberDecimalSeparator = ",";
+		device.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo oldCulture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = device;
+		try
+		{
+			Assert.Equal(1.5f, csv.GetFloat(0, "Price"));
+			Assert.Equal(1.5f, csv.GetFloat(0, 1));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = oldCulture;
+		}
 	}
 
 	[Fact]

@@ -12,9 +12,12 @@ public class PathTests
 	}
 
 	// 4-way moves into the cells of rows that are not '#', costing 1 or the cell's digit; Manhattan distance to the goal
-	static AStar<IntVector2> Solve(string[] rows, IntVector2 start, IntVector2 goal)
+	static AStar<IntVector2> Solve(string[] rows, IntVector2 start, IntVector2 goal, AStar<IntVector2> astar = null)
 	{
-		AStar<IntVector2> astar = new AStar<IntVector2>();
+		if (astar == null)
+		{
+			astar = new AStar<IntVector2>();
+		}
 		astar.isGoalDelegate = delegate(AStar<IntVector2>.Node node) { return node.location.Equals(goal); };
 		astar.getNeighborsDelegate = delegate(AStar<IntVector2>.Node node)
 		{
@@ -52,6 +55,11 @@ public class PathTests
 		AStar<IntVector2> astar = Solve(rows, new IntVector2(0, 0), new IntVector2(2, 2));
 		Assert.False(astar.solutionFound);
 		Assert.Null(astar.path);
+
+		// the same solver, after the failed search, finds a path through the cells that search visited
+		Solve(rows, new IntVector2(0, 3), new IntVector2(3, 0), astar);
+		Assert.True(astar.solutionFound);
+		Assert.Equal(7, astar.path.Count);
 
 		astar = Solve(rows, new IntVector2(2, 2), new IntVector2(2, 2));
 		Assert.True(astar.solutionFound);

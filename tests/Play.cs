@@ -24,6 +24,7 @@ public static class Play
 		ScreenHUD.isGold = ScreenHUD.isSecondShop = ScreenHUD.isHUDShow = ScreenHUD.isHUDShow_1 = false;
 		ScreenResults.isFourClick = ScreenResults.isTeachStep = StorePanel.getVip = false;
 		Billing.Store.paid = false;
+		OfferWall.Offers.completed.Clear();
 		Scene.Build();
 		for(int i = 0; i < Program.StartFrames; i++)
 			Engine.Step(Commands.FrameTime);

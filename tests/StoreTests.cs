@@ -437,6 +437,12 @@ public class StoreTests
 		Assert.Equal(3, PlayerPrefs.GetInt("vCur"));
 		Assert.Equal(22, Play.Count(TileId.Premium));
 
+		// the offer button's check, four seconds on, credits an offer completed meanwhile
+		Play.Run(Video + "ActionOffer", "wait 1");
+		OfferWall.Offers.completed.Add(10);
+		Play.Run("wait 4");
+		Assert.Equal(32, Play.Count(TileId.Premium));
+
 		Assert.Contains("goMsgNoVideo", Play.Run(Video + "VideoEventIsAvailable false", "wait 0.1", "show"));
 		Assert.Contains("WorldSelect Screen(Clone)", Play.Run("key escape", "wait 1", "show"));
 		Play.NoExceptions();
