@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using State = UIController.State;
 
-// Issue 3: the start and the menus, driven through the host's scene and commands.
+// The start and the menus, driven through the host's scene and commands.
 public class MenuTests
 {
 	static int Today { get { return DateTime.Now.Day; } }

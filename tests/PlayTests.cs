@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Playing a level (issue 4): loading, the tile game, HUD, continue, pause, power-ups, tutorials and
+/// Playing a level: loading, the tile game, HUD, continue, pause, power-ups, tutorials and
 /// camera, on BoulderMountain's shipped levels (cells counted from the bottom left; 10 points a diamond
 /// times the running combo). Level 1: player (1,5), boulder (3,5), diamonds (5,6) (4,4) (7,4), exit (8,1).
 /// Level 2: demons walled in at (2,4) and (6,4) under boulders. Level 3: boulder (2,6) over magic wall

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// After a level (issue 5): results and their rewards, world complete, achievements, leaderboards
+/// After a level: results and their rewards, world complete, achievements, leaderboards
 /// and tasks, the unlock popups, the WorldUnlocked splash, stats and prizes. Levels are really
 /// played: BoulderMountain's level 1 has four diamonds worth 10 times the running combo.
 /// </summary>
