@@ -286,7 +286,7 @@ public class GameController : MonoBehaviour
 			to.dynamicTiles = new List<TileDynamic>();
 		}
 		to.dynamicTiles.Add(tile);
-		tile.tileWorldDirection = (Vector2)(position - tile.tileGridPosition);
+		tile.tileWorldDirection = position - tile.tileGridPosition;
 		tile.tileGridPosition = position;
 
 		List<TileDynamic> others = new List<TileDynamic>(from.dynamicTiles);

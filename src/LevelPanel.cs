@@ -24,9 +24,9 @@ public sealed class LevelPanel : MonoBehaviour
 	bool _locked;
 	bool _stopSign;
 
-	public void SetParent(IScreenLevelSelect p)
+	public void SetParent(IScreenLevelSelect parent)
 	{
-		_parent = p;
+		_parent = parent;
 	}
 
 	public void SetLevel(int index, int stars, bool locked, bool stopSign)

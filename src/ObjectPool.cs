@@ -49,7 +49,7 @@ public class ObjectPool : MonoBehaviour
 			return null;
 		}
 		GameObject prefab = Resources.Load("DE_Default/VFX/" + prefabName, typeof(GameObject)) as GameObject;
-		GameObject obj = (GameObject)Instantiate(prefab);
+		GameObject obj = Instantiate(prefab);
 		obj.transform.parent = transform;
 		list.Add(obj);
 		return obj;

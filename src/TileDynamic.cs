@@ -42,7 +42,7 @@ public class TileDynamic : MonoBehaviour
 
 	public bool IsMoving()
 	{
-		return tileWorldPosition != (Vector2)tileGridPosition;
+		return tileWorldPosition != tileGridPosition;
 	}
 
 	/// <summary>

@@ -88,7 +88,7 @@ public class PlayTests : IDisposable
 		Assert.True(scrim.IsFading());
 		// loading starts behind a black screen
 		for(int i = 0; i < 90 && State != UIController.State.InLoadingGame; i++)
-			Engine.Step(1f / 30f);
+			Engine.Step(Commands.FrameTime);
 		Assert.Equal(UIController.State.InLoadingGame, State);
 		Assert.Equal(1f, scrim.GetOpacity());
 		Assert.Equal("Game", music.clip.name);
@@ -192,7 +192,7 @@ public class PlayTests : IDisposable
 		// onto the dirt above the miasma; from that step the cell above it is free
 		Engine.Press("right");
 		while(player.tileGridPosition != new IntVector2(3, 4))
-			Engine.Step(1f / 30f);
+			Engine.Step(Commands.FrameTime);
 		Engine.Release("right");
 		Play.Run("wait 0.2");
 		Assert.Equal(new IntVector2(3, 3), miasma.tileGridPosition);
@@ -235,7 +235,7 @@ public class PlayTests : IDisposable
 		int dir = 0;
 		for(int i = 0; i < 150; i++)
 		{
-			Engine.Step(1f / 30f);
+			Engine.Step(Commands.FrameTime);
 			int x = demon.tileGridPosition.x;
 			Assert.Equal(4, demon.tileGridPosition.y);
 			seen.Add(x);

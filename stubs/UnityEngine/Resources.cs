@@ -16,9 +16,8 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			Type type = systemTypeInstance;
 			Object o = null;
 			if (type == typeof(Object) || type == typeof(GameObject)) o = Cached(path, typeof(GameObject));
 			if (o == null && (type == typeof(Object) || type == typeof(TextAsset))) o = Cached(path, typeof(TextAsset));
