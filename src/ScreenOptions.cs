@@ -78,91 +78,91 @@ public sealed class ScreenOptions : ScreenBase
 				// Builds a 4-column joystick grid from the visible buttons in this order. Hidden
 				// ones are skipped, so later buttons shift left. There are 11 candidates in 16
 				// slots, so the tail stays null.
-				JoystickNav[] array = new JoystickNav[16];
-				int num = 0;
+				JoystickNav[] navGrid = new JoystickNav[16];
+				int iNavCount = 0;
 				if (this.navMusic.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navMusic;
-						num++;
+						navGrid[iNavCount] = this.navMusic;
+						iNavCount++;
 				}
 				if (this.navSFX.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navSFX;
-						num++;
+						navGrid[iNavCount] = this.navSFX;
+						iNavCount++;
 				}
 				if (this.navControls.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navControls;
-						num++;
+						navGrid[iNavCount] = this.navControls;
+						iNavCount++;
 				}
 				if (this.navLanguage.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navLanguage;
-						num++;
+						navGrid[iNavCount] = this.navLanguage;
+						iNavCount++;
 				}
 				if (this.navRestore.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navRestore;
-						num++;
+						navGrid[iNavCount] = this.navRestore;
+						iNavCount++;
 				}
 				if (this.navStore.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navStore;
-						num++;
+						navGrid[iNavCount] = this.navStore;
+						iNavCount++;
 				}
 				if (this.navReset.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navReset;
-						num++;
+						navGrid[iNavCount] = this.navReset;
+						iNavCount++;
 				}
 				if (this.navHelp.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navHelp;
-						num++;
+						navGrid[iNavCount] = this.navHelp;
+						iNavCount++;
 				}
 				if (this.navPrivacy.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navPrivacy;
-						num++;
+						navGrid[iNavCount] = this.navPrivacy;
+						iNavCount++;
 				}
 				if (this.navCredits.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navCredits;
-						num++;
+						navGrid[iNavCount] = this.navCredits;
+						iNavCount++;
 				}
 				if (this.navRate.gameObject.activeInHierarchy)
 				{
-						array[num] = this.navRate;
-						num++;
+						navGrid[iNavCount] = this.navRate;
+						iNavCount++;
 				}
-				// Stops 4 short so array[i + 4] and array[i + 1] stay in bounds. For example, i =
+				// Stops 4 short so navGrid[i + 4] and navGrid[i + 1] stay in bounds. For example, i =
 				// 5 gets Up 1, Down 9, Left 4, Right 6.
-				for (int i = 0; i < array.Length - 4; i++)
+				for (int i = 0; i < navGrid.Length - 4; i++)
 				{
-						if (null != array[i])
+						if (null != navGrid[i])
 						{
 								// Buttons in the first row move up to the back button.
 								if (4 > i)
 								{
-										array[i].Up = this.navBack;
+										navGrid[i].Up = this.navBack;
 								}
 								else
 								{
-										array[i].Up = array[i - 4];
+										navGrid[i].Up = navGrid[i - 4];
 								}
-								if (null != array[i + 4])
+								if (null != navGrid[i + 4])
 								{
-										array[i].Down = array[i + 4];
+										navGrid[i].Down = navGrid[i + 4];
 								}
 								// Left and Right run through the flat list, so index 4 goes Left
 								// to index 3 on the row above.
 								if (0 < i)
 								{
-										array[i].Left = array[i - 1];
+										navGrid[i].Left = navGrid[i - 1];
 								}
-								if (null != array[i + 1])
+								if (null != navGrid[i + 1])
 								{
-										array[i].Right = array[i + 1];
+										navGrid[i].Right = navGrid[i + 1];
 								}
 						}
 				}
@@ -310,7 +310,7 @@ public sealed class ScreenOptions : ScreenBase
 
 		private void CleanupAndMoveForward()
 		{
-				base.MoveForward("store");
+				MoveForward("store");
 		}
 
 		private void ActionBack()
@@ -354,8 +354,8 @@ public sealed class ScreenOptions : ScreenBase
 						float sfxVolume = SoundManager.GetSfxVolume();
 						float musicVolume = SoundManager.GetMusicVolume();
 						GameController.ControlsConfiguration controls = GameController.GetInstance().Controls;
-						string @string = PlayerPrefs.GetString("PsAB");
-						bool flag = PlayerPrefs.HasKey("ISPD");
+						string sPsAB = PlayerPrefs.GetString("PsAB");
+						bool bHadISPD = PlayerPrefs.HasKey("ISPD");
 						GameObject.Find("/Inventory").GetComponent<Inventory>().ResetAll();
 						GameController.GetInstance().GetPowerUpManager().ClearAllAvailable();
 						PlayerPrefs.DeleteAll();
@@ -365,12 +365,12 @@ public sealed class ScreenOptions : ScreenBase
 						SoundManager.SetMusicVolume(musicVolume);
 						GameController.GetInstance().Controls = controls;
 						// ISPD is written back only if it existed before the wipe.
-						if (flag)
+						if (bHadISPD)
 						{
 								PlayerPrefs.SetInt("ISPD", 1);
 						}
 						PlayerPrefs.SetInt("TELM", 1);
-						PlayerPrefs.SetString("PsAB", @string);
+						PlayerPrefs.SetString("PsAB", sPsAB);
 						// Saved before the restore request, which runs with the cleared store
 						// state.
 						PlayerPrefs.Save();
@@ -380,12 +380,12 @@ public sealed class ScreenOptions : ScreenBase
 
 		private void CleanupAndMoveForward(string whereTo)
 		{
-				base.MoveForward(whereTo);
+				MoveForward(whereTo);
 		}
 
 		private void CleanupAndMoveBackward()
 		{
-				base.MoveBackward();
+				MoveBackward();
 		}
 
 		private void OnDestroy()

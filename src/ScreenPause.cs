@@ -87,7 +87,7 @@ public sealed class ScreenPause : ScreenBase
 
 		private void CleanupAndMoveForward(string whereTo)
 		{
-				base.MoveForward(whereTo);
+				MoveForward(whereTo);
 		}
 
 		private void CleanupAndQuit(string whereTo)
@@ -99,7 +99,7 @@ public sealed class ScreenPause : ScreenBase
 
 		public void StartLoading()
 		{
-				base.MoveForward(this._whereTo);
+				MoveForward(this._whereTo);
 		}
 
 		private void CleanupAndResume(bool bResumeTime = true)

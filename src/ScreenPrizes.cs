@@ -14,18 +14,18 @@ public sealed class ScreenPrizes : ScreenBase
 		public void ActionBack()
 		{
 				Debug.Log("-------------Finished--------------900-----------");
-				base.MoveBackward();
+				MoveBackward();
 		}
 
 		public void ActionStore()
 		{
 				Debug.Log("-------------open------------------3-------------");
-				base.MoveForward("store");
+				MoveForward("store");
 		}
 
 		public void ActionStaminaStore()
 		{
-				base.MoveForward("stamina");
+				MoveForward("stamina");
 		}
 
 		private void OnDestroy()

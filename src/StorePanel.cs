@@ -339,7 +339,7 @@ public sealed class StorePanel : MonoBehaviour
 		Debug.Log("-----------------------------BuySucceedsSreen======================");
 		UIRoot.Broadcast ("OnUpdateInventory");
 		UIController.GetInstance ().LoadPopup ("STR_TRANSACTION", "STR_PURCHASE_SUCCESSFUL", "STR_OK", null, null, true);
-		base.SendMessageUpwards ("RefreshPrices", base.gameObject, SendMessageOptions.DontRequireReceiver);
+		SendMessageUpwards ("RefreshPrices", gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private void ExitOnNetError (bool bResult)

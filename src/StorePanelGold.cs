@@ -269,7 +269,7 @@ public sealed class StorePanelGold : MonoBehaviour
 
 			UIRoot.Broadcast ("OnUpdateInventory");
 			UIController.GetInstance ().LoadPopup ("STR_TRANSACTION", "STR_PURCHASE_SUCCESSFUL", "STR_OK", null, null, true);
-			base.SendMessageUpwards ("RefreshPrices", base.gameObject, SendMessageOptions.DontRequireReceiver);
+			SendMessageUpwards ("RefreshPrices", gameObject, SendMessageOptions.DontRequireReceiver);
 		} 
 		else //元宝金额达不到金额时可以调到元宝金额界面
 		{
