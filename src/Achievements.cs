@@ -85,9 +85,9 @@ public sealed class Achievements
 	/// </summary>
 	public static void CompleteWorld (LevelFlow world)
 	{
-		string char_str = "Complete" + world.name;
-		QueueAchievement(char_str);
-		ReportAchievement(char_str);
+		string achievement_id = "Complete" + world.name;
+		QueueAchievement(achievement_id);
+		ReportAchievement(achievement_id);
 	}
 	
 	/// <summary>
@@ -95,9 +95,9 @@ public sealed class Achievements
 	/// </summary>
 	public static void UnlockCharacter(string character)
 	{
-		string char_str = "Unlock" + character;
-		QueueAchievement(char_str);
-		ReportAchievement(char_str);
+		string achievement_id = "Unlock" + character;
+		QueueAchievement(achievement_id);
+		ReportAchievement(achievement_id);
 	}
 	
 	public static void ReportAchievement (string achievement)
@@ -145,8 +145,8 @@ public sealed class Achievements
             CaveInfo info = worlds.caves[i];
             LevelFlow world = LevelFlow.Load(info.name);
             // The last level is the boss level. Any star on it counts as completing the world.
-            int boss_level_score = world.GetNumStars(world.GetNumLevels() - 1);
-            if (boss_level_score > 0)
+            int boss_level_stars = world.GetNumStars(world.GetNumLevels() - 1);
+            if (boss_level_stars > 0)
             {
                 Achievements.CompleteWorld(world);
             }

@@ -727,19 +727,19 @@ public sealed class ScreenLevelSelect : ScreenBase, IScreenLevelSelect
 	}
 	
 	// Callback for a successful price request.
-    private void PricesReceivedEvent(Dictionary<string, string> liPrices)
+    private void PricesReceivedEvent(Dictionary<string, string> prices)
 	{
 		StoreKitListener.priceListSucceedsEvent -= PricesReceivedEvent;
 		StoreKitListener.priceListFailsEvent -= PricesRequestFailed;
 		
 		UIController.GetInstance().UnloadMTX();
     
-        Debug.Log(liPrices.ContainsKey(_info.name) + "-----------is---------here-----------------------------");
-		if( liPrices.ContainsKey(_info.name) )
+        Debug.Log(prices.ContainsKey(_info.name) + "-----------is---------here-----------------------------");
+		if( prices.ContainsKey(_info.name) )
 		{
 			UnlockButtonLabel.text = Localization.Get( "STR_UNLOCK_NOW_FOR" + UnlockTextSuffix );
 			
-            _sWorldPrice = liPrices[_info.name];
+            _sWorldPrice = prices[_info.name];
 			_sWorldName = _info.name;
 		}
 		

@@ -120,9 +120,9 @@ public sealed class ScreenStore: ScreenBase {
     // Rows 0 to 7 become cash panels, and the panel at index 1 is the VIP offer.
     for(iCount = 0; iCount < 8; iCount++){
       _panels[i] = AddCashItem(clStoreData.Get(iCount, "id"), 
-                                (string)clStoreData.Get(iCount, "localized_text"),
-                                (string)clStoreData.Get(iCount, "preview_image"),
-                                (string)clStoreData.Get(iCount, "banner_text"), 
+                                clStoreData.Get(iCount, "localized_text"),
+                                clStoreData.Get(iCount, "preview_image"),
+                                clStoreData.Get(iCount, "banner_text"), 
                                 clStoreData.GetFloat(iCount, "price"), 
                                 clStoreData.GetFloat(iCount, "banner_value"), 
                                 clStoreData.GetBool(iCount, "buy_once"), 
@@ -203,12 +203,12 @@ public sealed class ScreenStore: ScreenBase {
     // Rows 9 to 16 become items priced in premium currency.
     for(iCount = 9; iCount < 17; iCount++){//props:start 9 end 17
       _panels[i] = AddGoldItem(clStoreData.Get(iCount, "id"), 
-                                       (string)clStoreData.Get(iCount, "localized_text"),
-                                       (string)clStoreData.Get(iCount, "preview_image"),
-                                       (string)clStoreData.Get(iCount, "price"),
-                                       (string)clStoreData.Get(iCount, "quantity"),
-                                       (string)clStoreData.Get(iCount, "banner_text"),
-                                       (string)clStoreData.Get(iCount, "banner_value"),
+                                       clStoreData.Get(iCount, "localized_text"),
+                                       clStoreData.Get(iCount, "preview_image"),
+                                       clStoreData.Get(iCount, "price"),
+                                       clStoreData.Get(iCount, "quantity"),
+                                       clStoreData.Get(iCount, "banner_text"),
+                                       clStoreData.Get(iCount, "banner_value"),
                                        clStoreData.GetBool(iCount, "is_cave"),
                                        clStoreData.GetBool(iCount, "use_quant"));
       // The panel indices of these two ids are remembered as focus targets after a chest or
@@ -311,7 +311,6 @@ public sealed class ScreenStore: ScreenBase {
     }
 
     navBack.Down = _panels[iCurrentPanel].GetComponent<JoystickNav>();
-    JoystickNav kfirstPanelJoystick = _panels[iCurrentPanel].GetComponent<JoystickNav>();
 
     bNavAutoScrollEnabled = true;
     // For example, with 8 panels the step is 1/7, so panel 2 targets 0.286.
@@ -333,12 +332,12 @@ public sealed class ScreenStore: ScreenBase {
   }
 
   private GameObject AddCashItem(string mtxId, string name,string file,
-                                 string optional, float price, float quantity,
+                                 string optional, float price, float value,
                                  bool singlePurchase, bool iscave) {
     GameObject kPanel = NGUITools.AddChild(ScrollContent.gameObject, _prefabCash);
     StorePanel kPanelScript = kPanel.GetComponent<StorePanel>();
     kPanelScript.SetItem(mtxId, name, name + "_DESC", file,
-                           optional, price, quantity,
+                           optional, price, value,
                            singlePurchase, iscave);
     return kPanel;
   }
@@ -398,15 +397,15 @@ public sealed class ScreenStore: ScreenBase {
   public void ActionOfferTapjoy() {
   }
 
-  void PricesReceivedEvent(Dictionary<string, string> list) {
+  void PricesReceivedEvent(Dictionary<string, string> prices) {
     fMTXTimeout = 0;
     UIController.GetInstance().UnloadMTX();
 
     // Unsubscribing makes the price reply one-shot.
     StoreKitListener.priceListSucceedsEvent -= PricesReceivedEvent;
     StoreKitListener.priceListFailsEvent -= PricesRequestFailed;
-    if(null!=list) {
-      foreach(string id in list.Keys) {
+    if(null!=prices) {
+      foreach(string id in prices.Keys) {
         for(int i=0; i<iMaxPanel; ++i) {
           StorePanel kStore = _panels[i].GetComponent<StorePanel>();
           if(null != kStore) {
@@ -416,12 +415,12 @@ public sealed class ScreenStore: ScreenBase {
             if(id.ToLowerInvariant().StartsWith("cave_")) {
               mtxId = id.Substring(5);
             }
-            kStore.SetPrice(mtxId, list[id]);
+            kStore.SetPrice(mtxId, prices[id]);
           }
         }
       }
     } else {
-      // A null list is handled by leaving the store.
+      // A null price list is handled by leaving the store.
       ActionBack();
     }
   }

@@ -52,7 +52,7 @@ public sealed class StorePanel : MonoBehaviour
 			Debug.Log ("==========isBuyOk======="+scVars.isShiYuanBuyOk);
 		}
 		if (scVars.isShiWuBuyOk) {
-			BuySHiWu();
+			BuyShiWu();
 			Debug.Log ("==========isBuyOk======="+scVars.isShiWuBuyOk);
 		}
 		if (scVars.isErShiBuyOk) {
@@ -95,7 +95,7 @@ public sealed class StorePanel : MonoBehaviour
 
 //	=================玩家购买金币-道具等==============
 	public void SetItem (	string mtxId, string name, string description, string file, string optional,
-	                           float price,  float quantity, bool singlePurchase,bool iscave)
+	                           float price,  float value, bool singlePurchase,bool iscave)
 	{
 		_iscave = iscave;
 		bool purchased = false;
@@ -114,14 +114,13 @@ public sealed class StorePanel : MonoBehaviour
 		Name.text = Localization.Get (name);
 		Description.text = Localization.Get (description);
 		if (buyable) {
-			ButtonPopup _parent_buttonpopup = Price.GetComponentInParent<ButtonPopup> ();
-			_parent_buttonpopup.SetType (ButtonPopup.ButtonType.GREEN);
+			Price.GetComponentInParent<ButtonPopup> ().SetType (ButtonPopup.ButtonType.GREEN);
 			Price.text = "购买";
 		}
 		
 		if (optional != null && "null" != optional) {
-			if (quantity >= 0f) {
-				OptionalLabel.text = string.Format (Localization.Get (optional), quantity.ToString ());
+			if (value >= 0f) {
+				OptionalLabel.text = string.Format (Localization.Get (optional), value.ToString ());
 			} else {
 				OptionalLabel.text = Localization.Get (optional);
 			}
@@ -142,13 +141,11 @@ public sealed class StorePanel : MonoBehaviour
 			_texture = Resources.Load ("UI/Preview/UD/" + file, typeof(Texture2D)) as Texture2D;
 			if ("CZLB" == mtxId)
 			{
-				UIWidget _parent_UIWidget = Preview.GetComponent<UIWidget>();
-				_parent_UIWidget.SetRect(-125,-140,250,290);
+				Preview.GetComponent<UIWidget>().SetRect(-125,-140,250,290);
 			}
 			else if("VIPLB" == mtxId)
 			{
-				UIWidget _parent_UIWidget = Preview.GetComponent<UIWidget>();
-				_parent_UIWidget.SetRect(-151,-140,310,300);
+				Preview.GetComponent<UIWidget>().SetRect(-151,-140,310,300);
 			}
 			Preview.mainTexture = _texture;
 		}
@@ -252,7 +249,7 @@ public sealed class StorePanel : MonoBehaviour
 		
 		PlayerPrefs.Save();
 		
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	private void BuySixYuanGift()
 	{
@@ -269,13 +266,13 @@ public sealed class StorePanel : MonoBehaviour
 		
 		PlayerPrefs.Save();
 		
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	private void BuyVIP()
 	{
 		scVars.isVIPBuyOk = false;
 		PlayerPrefs.SetInt("StaminaMax", 123);
-		StorePanel .getVip = true;  
+		getVip = true;  
 		
 		InventoryConnect.AddItem(TileId.StopTime, 3);
 		InventoryConnect.AddItem(TileId.Score2x, 3);
@@ -286,7 +283,7 @@ public sealed class StorePanel : MonoBehaviour
 		
 		PlayerPrefs.Save();
 		
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	
 	private void BuySix()
@@ -295,7 +292,7 @@ public sealed class StorePanel : MonoBehaviour
 		Umeng.GA.Pay(6,Umeng.GA.PaySource.YDMG,60);
 		InventoryConnect.AddItem(TileId.Premium, 60);
 		PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium")+60);
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	private void BuyTen()
 	{
@@ -303,16 +300,16 @@ public sealed class StorePanel : MonoBehaviour
 		Umeng.GA.Pay(10,Umeng.GA.PaySource.YDMG,1088);
 		InventoryConnect.AddItem(TileId.Premium, 1088);
 		PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium")+1088);
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
-	private void BuySHiWu()
+	private void BuyShiWu()
 	{
 		
 		scVars.isShiWuBuyOk = false;
 		Umeng.GA.Pay(15,Umeng.GA.PaySource.YDMG,180);
 		InventoryConnect.AddItem(TileId.Premium, 180);
 		PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium")+180);
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	
 	private void BuyErShi()
@@ -322,7 +319,7 @@ public sealed class StorePanel : MonoBehaviour
 		Umeng.GA.Pay(20,Umeng.GA.PaySource.YDMG,1688);
 		InventoryConnect.AddItem(TileId.Premium, 1688);
 		PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium")+1688);
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	
 	private void BuySanShi()
@@ -331,12 +328,12 @@ public sealed class StorePanel : MonoBehaviour
 		Umeng.GA.Pay(30,Umeng.GA.PaySource.YDMG,400);
 		InventoryConnect.AddItem(TileId.Premium, 400);
 		PlayerPrefs.SetInt("_Premium", PlayerPrefs.GetInt("_Premium")+400);
-		BuySucceedsSreen ();
+		BuySucceedsScreen ();
 	}
 	
-	private void BuySucceedsSreen ()
+	private void BuySucceedsScreen ()
 	{
-		Debug.Log("-----------------------------BuySucceedsSreen======================");
+		Debug.Log("-----------------------------BuySucceedsScreen======================");
 		UIRoot.Broadcast ("OnUpdateInventory");
 		UIController.GetInstance ().LoadPopup ("STR_TRANSACTION", "STR_PURCHASE_SUCCESSFUL", "STR_OK", null, null, true);
 		SendMessageUpwards ("RefreshPrices", gameObject, SendMessageOptions.DontRequireReceiver);

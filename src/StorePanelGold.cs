@@ -61,7 +61,7 @@ public sealed class StorePanelGold : MonoBehaviour
 		_quantity = int.Parse (quantity);
 		Name.text = Localization.Get (name);
 		if (bUseQuant) {
-			Description.text = quantity.ToString () + " " + Localization.Get (description);
+			Description.text = quantity + " " + Localization.Get (description);
 		} else {
 			Description.text = Localization.Get (description);
 		}
@@ -81,8 +81,7 @@ public sealed class StorePanelGold : MonoBehaviour
 			OptionalBanner.gameObject.SetActive (false);
 			btDisabled.gameObject.SetActive (false);
 		} else {//没有购买道具时显示元宝购买价格
-			ButtonPopup _parent_buttonpopup = Price.GetComponentInParent<ButtonPopup> ();
-			_parent_buttonpopup.SetType (ButtonPopup.ButtonType.GREEN);
+			Price.GetComponentInParent<ButtonPopup> ().SetType (ButtonPopup.ButtonType.GREEN);
 			
 			Price.text = price;
 			PriceDisabled.text = price;
@@ -92,7 +91,7 @@ public sealed class StorePanelGold : MonoBehaviour
 			if (null != optional && string.Empty != optional && "null" != optional) {
 				
 				if (0 <= float.Parse(value)) {
-					OptionalLabel.text = string.Format (Localization.Get (optional), value.ToString ());
+					OptionalLabel.text = string.Format (Localization.Get (optional), value);
 				} else {
 					OptionalLabel.text = Localization.Get (optional);
 				}
@@ -117,7 +116,7 @@ public sealed class StorePanelGold : MonoBehaviour
 		}
 	}
 
-	public void RefreshPrice (int iPrice)
+	public void RefreshPrice (int iCoins)
 	{
 	}
 	
@@ -135,7 +134,6 @@ public sealed class StorePanelGold : MonoBehaviour
 	{
 		screenStore = GameObject.Find ("Store Screen(Clone)").GetComponent<ScreenStore>();
 		Inventory _inventory = GameObject.Find ("/Inventory").GetComponent<Inventory> ();
-		bool _replenish = false;
 		int	iPremiumCount = _inventory.GetItemCount (TileId.Premium);
 		
 		if (iPremiumCount >= _price) {//元宝足够支付
@@ -209,7 +207,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				Umeng.GA.Use("BoulderMountain",1,_price);
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 			case "JapaneseGarden"://忍者人	(世界地图解锁)木人
 				Debug.Log ("----------------------------------------Umeng---------------------over--------------------------");
@@ -217,7 +214,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				Umeng.GA.Use("JapaneseGarden",1,_price);
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 				
 			case "BigStoneDragon"://石头人	(世界地图解锁)
@@ -226,7 +222,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				Umeng.GA.Use("BigStoneDragon",1,_price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 			
 			case"MineAllMine"://木人
@@ -235,7 +230,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				Umeng.GA.Use("MineAllMine",1,_price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 				
 			case "OniDemons"://木人
@@ -244,7 +238,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				Umeng.GA.Use("OniDemons",1,_price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 			case "Halloween"://木人
 				Debug.Log ("----------------------------------------Umeng---------------------over--------------------------");
@@ -252,7 +245,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				Umeng.GA.Use("Halloween",1,_price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 			case "Boo"://木人
 				Debug.Log ("----------------------------------------Umeng---------------------over--------------------------");
@@ -260,7 +252,6 @@ public sealed class StorePanelGold : MonoBehaviour
 				_inventory.ConsumeItem (TileId.Premium, _price);
 				Umeng.GA.Use("Boo",1,_price);
 				SetAsSoldOut ();
-				_replenish = true;
 				break;
 				
 			default:
