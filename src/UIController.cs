@@ -100,20 +100,20 @@ public class UIController : FiniteStateMachine<UIController.State> {
 	public GameObject tips;
 	public GameObject tips_1;
 
-	private const string name_1 = "OPPO";
-	private const string name_2 = "LT";
-	private const string name_3 = "YD";
-	private const string name_4 = "DX";
-	private const string name_5 = "YDMG";
-	private const string name_6 = "YDYK";
-	private const string name_7 = "YDWDJ";
-	private const string name_8 = "MM";
-	private const string name_9 = "WDJ_JD3W";
-	private const string name_10 = "YK_JD3W";
-	private const string name_11 = "MM3W_YK";
-	private const string name_12 = "MM3W_WDJ";
-	private const string name_13  ="MM3W_JL";
-	private const string name_14 = "MM3W_OPPO";
+	private const string channel_1 = "OPPO";
+	private const string channel_2 = "LT";
+	private const string channel_3 = "YD";
+	private const string channel_4 = "DX";
+	private const string channel_5 = "YDMG";
+	private const string channel_6 = "YDYK";
+	private const string channel_7 = "YDWDJ";
+	private const string channel_8 = "MM";
+	private const string channel_9 = "WDJ_JD3W";
+	private const string channel_10 = "YK_JD3W";
+	private const string channel_11 = "MM3W_YK";
+	private const string channel_12 = "MM3W_WDJ";
+	private const string channel_13  ="MM3W_JL";
+	private const string channel_14 = "MM3W_OPPO";
 
 	public const int NumSampleLevels = 3;
 	private static UIController _instance = null;
@@ -212,13 +212,11 @@ public class UIController : FiniteStateMachine<UIController.State> {
 		BackgroundCamera.transform.position = GameObject.Find("CameraPanTarget_Title").transform.position;
 		_LoadBackgroundForWorld("JG_JapaneseGarden");
 
-		GameObject goScrim = goFadeScrim;
-		Scrim = goScrim.GetComponent<ScreenScrim>();
+		Scrim = goFadeScrim.GetComponent<ScreenScrim>();
 		Scrim.SetToClear();
 
 		StopLoadingAnimation();
 
-		GameObject goController = GameObject.Find("Level...");
 		GameObject goCamera = GameObject.Find("Main Camera");
 		_gameCamera = goCamera.GetComponent<Camera>();
 
@@ -243,7 +241,7 @@ public class UIController : FiniteStateMachine<UIController.State> {
     private void LoadingUmeng()
     {
         string key = "YOUR_UMENG_APP_KEY";
-        Umeng.Analytics.StartWithAppKeyAndChannelId(key, name_14);
+        Umeng.Analytics.StartWithAppKeyAndChannelId(key, channel_14);
     }
 	private void InitializeGameAssetsLoading() {
 		_assetLoadingStep = AssetLoadingSteps.NOT_STARTED;
@@ -453,7 +451,7 @@ public class UIController : FiniteStateMachine<UIController.State> {
 
 		if(isSuperGift)
 		{
-			GameObject go = Instantiate(tips) as GameObject;
+			GameObject go = Instantiate(tips);
 			go.SetActive(true);
 			go.transform.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 			Destroy(go,1.5f);
@@ -625,8 +623,8 @@ public class UIController : FiniteStateMachine<UIController.State> {
 
 	private void InLoadingGame_Start() {
 		
-		string keyNum = MainController.GetLevelFlow().name;
-        if (PlayerPrefs.GetInt(keyNum + "Vit") == 0) {
+		string caveName = MainController.GetLevelFlow().name;
+        if (PlayerPrefs.GetInt(caveName + "Vit") == 0) {
             ShowIentens._instance.MinusCurrentIntents(5);
         }
         PlayerPrefs.DeleteKey("FDJ");
@@ -1121,7 +1119,6 @@ public class UIController : FiniteStateMachine<UIController.State> {
         _PopupPrefab = (GameObject)Resources.Load("UI/Prefabs/Gen PopupOne", typeof(GameObject));
         _PopupScreen = NGUITools.AddChild(RootPanel.gameObject, _PopupPrefab);
         AnchorScreenToRoot(_PopupScreen);
-        GenPop gp = _PopupScreen.GetComponent<GenPop>();
         return _PopupScreen.transform;
     }
 
@@ -1214,8 +1211,8 @@ public class UIController : FiniteStateMachine<UIController.State> {
 		_UnlockBundlePrefab = (GameObject)Resources.Load("UI/Prefabs/Event - Unlock Bundle", typeof(GameObject));
 		_UnlockBundleScreen = NGUITools.AddChild(RootPanel.gameObject, _UnlockBundlePrefab);
 		AnchorScreenToRoot(_UnlockBundleScreen);
-		UnlockBundle ucc = _UnlockBundleScreen.GetComponent<UnlockBundle>();
-		ucc.SetInfo(bundleID, charm);
+		UnlockBundle ub = _UnlockBundleScreen.GetComponent<UnlockBundle>();
+		ub.SetInfo(bundleID, charm);
 	}
 	
 	public void UnloadUnlockBundle() {
@@ -1237,10 +1234,10 @@ public class UIController : FiniteStateMachine<UIController.State> {
 
 	public void LoadContinue() {
 		Debug.Log("LoadContinue>>>>>>>>>>>>>>>>>>>>>>>");
-		bool arg_timeout = (GameController.GetInstance().GetTimeLeft() > 0); // hack because we call this before we clear m_gameState
+		bool bKilled = (GameController.GetInstance().GetTimeLeft() > 0); // hack because we call this before we clear m_gameState
 		_ContinuePrefab = (GameObject)Resources.Load("UI/Prefabs/Continue", typeof(GameObject));
 		Continue cont = _ContinuePrefab.GetComponent<Continue>();
-		cont.SetCauseOfDeath(arg_timeout);
+		cont.SetCauseOfDeath(bKilled);
 
 		_ContinueScreen = NGUITools.AddChild(RootPanel.gameObject, _ContinuePrefab);
 		AnchorScreenToRoot(_ContinueScreen);
