@@ -37,9 +37,9 @@ public sealed class scCrypt	// simple obfuscater for decent common data types
 		// Create an Aes object
 		// with the specified key and IV.
 		
-		Aes Obj = Aes.Create();
+		Aes aes = Aes.Create();
 		
-		if(null == Obj )
+		if(null == aes )
 		{
 			Debug.Log ("CRYPT: Error - null AES object");
 			return null;
@@ -66,21 +66,21 @@ public sealed class scCrypt	// simple obfuscater for decent common data types
 		// every 6 positions.
 		for(int xx=0;xx<16;xx++)
 		{
-			Key[xx] += (byte)( (int)hashKeys[keyIndex] - (int)hashKeys[2] );
-			Key[xx+16] += (byte)( (int)hashKeys[keyIndex] - (int)hashKeys[0] );
+			Key[xx] += (byte)( hashKeys[keyIndex] - hashKeys[2] );
+			Key[xx+16] += (byte)( hashKeys[keyIndex] - hashKeys[0] );
 			
-			IV[xx] += (byte)( (int)hashKeys[keyIndex] - (int)hashKeys[1] );
+			IV[xx] += (byte)( hashKeys[keyIndex] - hashKeys[1] );
 			
 			keyIndex++;
 			if(keyIndex == hashKeys.Length)	// loop back to the beginning
 				keyIndex = 0;
 		}
 		
-		Obj.Key = Key;
-		Obj.IV = IV;
+		aes.Key = Key;
+		aes.IV = IV;
 		
 		
-		return Obj;
+		return aes;
 	}
 	
 	
@@ -93,13 +93,13 @@ public sealed class scCrypt	// simple obfuscater for decent common data types
 		
 		
 
-			Aes Al = CreateAes(sHash);	// shuffle the header
+			Aes aes = CreateAes(sHash);	// shuffle the header
 			
 			
-			if(null != Al)
+			if(null != aes)
 			{
 			    // Create an encryptor to perform the stream transform.
-			    ICryptoTransform encryptor = Al.CreateEncryptor(Al.Key, Al.IV);
+			    ICryptoTransform encryptor = aes.CreateEncryptor(aes.Key, aes.IV);
 
 	
 				// Create the streams used for encryption.
@@ -133,12 +133,12 @@ public sealed class scCrypt	// simple obfuscater for decent common data types
 	    // the decrypted text.
 	    string plaintext = null;		
 		
-			Aes Al = CreateAes(sHash);
+			Aes aes = CreateAes(sHash);
 			
-			if(null != Al)
+			if(null != aes)
 			{
 	    // Create a decrytor to perform the stream transform.
-	    ICryptoTransform decryptor = Al.CreateDecryptor(Al.Key, Al.IV);
+	    ICryptoTransform decryptor = aes.CreateDecryptor(aes.Key, aes.IV);
 
 	
 			using (MemoryStream msDecrypt = new MemoryStream(cipherText))

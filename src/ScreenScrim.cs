@@ -19,8 +19,7 @@ public sealed class ScreenScrim : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        UISprite sprite;
-        sprite = GetComponent<UISprite>();
+        UISprite sprite = GetComponent<UISprite>();
 
         sprite.alpha = 0.0f;
         _isFading = false;
@@ -30,8 +29,7 @@ public sealed class ScreenScrim : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        UISprite sprite;
-        sprite = GetComponent<UISprite>();
+        UISprite sprite = GetComponent<UISprite>();
 
         sprite.alpha = 1.0f;
         _isFading = false;
@@ -41,18 +39,18 @@ public sealed class ScreenScrim : MonoBehaviour
     {
         // Only the TweenAlpha components in the requested group restart from the beginning. The
         // rest are disabled, so two fades never run at once.
-        TweenAlpha[] da = GetComponents<TweenAlpha>();
-        for (int i = 0; i < da.Length; ++i)
+        TweenAlpha[] tweens = GetComponents<TweenAlpha>();
+        for (int i = 0; i < tweens.Length; ++i)
         {
-            if (da[i].tweenGroup == group)
+            if (tweens[i].tweenGroup == group)
             {
-                da[i].enabled = true;
-                da[i].ResetToBeginning();
-                da[i].PlayForward();
+                tweens[i].enabled = true;
+                tweens[i].ResetToBeginning();
+                tweens[i].PlayForward();
             }
             else
             {
-                da[i].enabled = false;
+                tweens[i].enabled = false;
             }
         }
         _isFading = true;
@@ -84,8 +82,7 @@ public sealed class ScreenScrim : MonoBehaviour
 
     public float GetOpacity()
     {
-        UISprite sprite;
-        sprite = GetComponent<UISprite>();
+        UISprite sprite = GetComponent<UISprite>();
         return sprite.alpha;
     }
 }

@@ -38,17 +38,17 @@ public sealed class ScreenStats : ScreenBase
 
             }
 
-            bool bShutDown = false;
+            bool bShowPanel = false;
             if (0 != (charms[c].type & MysteryBox.BoxAttribute.UNLOCKCAVE))
             {
-                bShutDown = true;
+                bShowPanel = true;
             }
             if (0 != (charms[c].type & MysteryBox.BoxAttribute.UNLOCKSKIN))
             {
-                bShutDown = true;
+                bShowPanel = true;
             }
 
-            if (bShutDown)
+            if (bShowPanel)
             {
                 _panels[iPanel] = NGUITools.AddChild(Grid.gameObject, prefab);
                 StatContainer sc = _panels[iPanel].GetComponent<StatContainer>();

@@ -9,17 +9,17 @@ public sealed class ScreenWorldComplete : ScreenBase {
   void Start() {
     _characterList = CharacterManager.GetInstance().CharacterList;
 
-    int test = -1;
-    // test stays -1 when no character matches. If several match, the last index wins.
+    int selectedIndex = -1;
+    // selectedIndex stays -1 when no character matches. If several match, the last index wins.
     for (int i = 0; i < _characterList.characters.Length; i++)
     {
         if(IsCharacterSelected(_characterList.characters[i].ID))
         {
-            test = i;
+            selectedIndex = i;
         }
     }
 
-    ShowCharacter(test);
+    ShowCharacter(selectedIndex);
 
     sndSource.volume = SoundManager.GetSfxVolume();
   }
@@ -39,10 +39,10 @@ public sealed class ScreenWorldComplete : ScreenBase {
 
       GameObject prefab = Resources.Load("DE_Default/Prefabs/" + info.prefab)
           as GameObject;
-      Vector3 rotation = new Vector3(0.0f, 0.1f, 2f);
-      Quaternion quat = new Quaternion();
-      quat.eulerAngles = new Vector3(3f, 0.0f, 0.0f);
-      CharacterModel = Instantiate(prefab, rotation, quat) as GameObject;
+      Vector3 position = new Vector3(0.0f, 0.1f, 2f);
+      Quaternion rotation = new Quaternion();
+      rotation.eulerAngles = new Vector3(3f, 0.0f, 0.0f);
+      CharacterModel = Instantiate(prefab, position, rotation) as GameObject;
       CharacterModel.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
 
       // The layer is set recursively so every child renderer goes to "3D UI".

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The world select screen: one WorldPanel per cave that is not DEVONLY, named after the cave. A
-/// world bought in WorldInfo (WorldInfo.isBuySreen) leads to the WorldUnlocked splash. The scroll
+/// world bought in WorldInfo (WorldInfo.isBuyScreen) leads to the WorldUnlocked splash. The scroll
 /// position is kept in the "WorldSelectOffset" pref.
 /// </summary>
 public sealed class ScreenWorldSelect : ScreenBase
@@ -63,9 +63,9 @@ public sealed class ScreenWorldSelect : ScreenBase
 	void Update()
 	{
 		// WorldInfo bought a world: show the splash.
-		if (WorldInfo.isBuySreen)
+		if (WorldInfo.isBuyScreen)
 		{
-			WorldInfo.isBuySreen = false;
+			WorldInfo.isBuyScreen = false;
 			CleanupAndMoveForward("worldUnlocked");
 		}
 	}

@@ -53,7 +53,7 @@ public sealed class TileMagicWall : TileDynamic
             newElement.isFalling = true;
             newElement.tileWorldPosition = tileGridPosition;
             newElement.transform.position = transform.position;
-            newElement.tileWorldDirection = new Vector2(0, -1);
+            newElement.tileWorldDirection = Vector2.down;
         }
         else if (objectEntering is TileDiamond)
         {
@@ -62,7 +62,7 @@ public sealed class TileMagicWall : TileDynamic
             newElement.isFalling = true;
             newElement.tileWorldPosition = tileGridPosition;
             newElement.transform.position = transform.position;
-            newElement.tileWorldDirection = new Vector2(0, -1);
+            newElement.tileWorldDirection = Vector2.down;
         }
 
 

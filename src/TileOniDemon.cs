@@ -65,15 +65,15 @@ public sealed class TileOniDemon : TileEnemy
         {
             // Bobs across the direction of travel. With Frequency 20, one cycle takes 2π/20 ≈ 0.31
             // seconds.
-            float yOffset = Amplitude * Mathf.Cos(Frequency * Time.time);
+            float bobOffset = Amplitude * Mathf.Cos(Frequency * Time.time);
 
             if (Horizontal)
             {
-                _tileVisualPositionOffsetFromSelf += new Vector2(0, yOffset);
+                _tileVisualPositionOffsetFromSelf += new Vector2(0, bobOffset);
             }
             else
             {
-                _tileVisualPositionOffsetFromSelf += new Vector2(yOffset, 0);
+                _tileVisualPositionOffsetFromSelf += new Vector2(bobOffset, 0);
             }
 
             float axisDelta = 0;

@@ -13,9 +13,7 @@ public sealed class UnlockBundle : MonoBehaviour
 	{	
 		BundlesInfo.BundleInfo	info = BundlesInfo.Load().GetBundle(bundleID);
 
-		Texture2D object2 = Resources.Load("UI/Preview/UD/" + info.fileName, typeof(Texture2D)) as Texture2D;
-
-		Texture.mainTexture = object2;
+		Texture.mainTexture = Resources.Load("UI/Preview/UD/" + info.fileName, typeof(Texture2D)) as Texture2D;
 		string str = Localization.Get("STR_UNLOCKED_BUNDLE_MESSAGE");
 
 		MainText.text = string.Format(str,charm,Localization.Get(info.displayName));

@@ -36,13 +36,13 @@ public sealed class UnlockCharacter : MonoBehaviour
 		Character.CharacterInfo info = CharacterManager.GetInstance().GetInfo(characterID);
 
 
-		GameObject character = Resources.Load("DE_Default/Prefabs/" + info.prefab) as GameObject;
+		GameObject prefab = Resources.Load("DE_Default/Prefabs/" + info.prefab) as GameObject;
 
 		Vector3 vPlayerPos = CharacterModel.transform.position;
 		// Depth is forced to 2 whatever the placeholder's z was.
 		vPlayerPos.z = 2f;
 		
-		CharacterModel = Instantiate(character, vPlayerPos, CharacterModel.transform.rotation) as GameObject;
+		CharacterModel = Instantiate(prefab, vPlayerPos, CharacterModel.transform.rotation) as GameObject;
 		CharacterModel.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
 		
 		// Every child must move to "3D UI", not just the root, or child meshes stay on their old

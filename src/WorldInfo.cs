@@ -28,7 +28,7 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 	Inventory InventoryConnect;
 	public bool	_locked;
 	public GameObject GenPopup;
-	public static bool isBuySreen = false;
+	public static bool isBuyScreen = false;
 
 	private void Start()
 	{
@@ -57,9 +57,7 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 		
 		if (_info.charImage != null)
 		{
-			string temp = "DE_Default/Tutorial/UD/"+_info.charImage;
-			Texture2D object2 = Resources.Load(temp, typeof(Texture2D)) as Texture2D;
-			Character.mainTexture = object2;
+			Character.mainTexture = Resources.Load("DE_Default/Tutorial/UD/"+_info.charImage, typeof(Texture2D)) as Texture2D;
 		}
 		
 		if (locked)	//THE WORLD IS LOCKED
@@ -145,7 +143,7 @@ public sealed class WorldInfo : MonoBehaviour, IWorldInfo
 			goExitButton.SetActive (false);
 			goOKButton.SetActive (true);
 			UIRoot.Broadcast("OnUpdateInventory");
-			isBuySreen = true;
+			isBuyScreen = true;
 			_target.Unlock();
 			// The name and preview are passed through scVars to the WorldUnlocked screen.
 			scVars.sWorldUnlockedName = _info.displayName;

@@ -60,7 +60,7 @@ public sealed class WorldsInfo
 			string key = name + ".unlocked";
 			
 			if(UnityEngine.PlayerPrefs.HasKey(key))
-				locked = !(UnityEngine.PlayerPrefs.GetInt(key) == 1);
+				locked = UnityEngine.PlayerPrefs.GetInt(key) != 1;
 		}
 		
 		return locked;

@@ -19,7 +19,7 @@ public static class Play
 		foreach(FieldInfo f in typeof(scVars).GetFields())
 			if(f.FieldType == typeof(bool))
 				f.SetValue(null, false);
-		WorldInfo.isBuySreen = LevelPanel.isLoseBlood = ShowEveryDayGift.isEveryDayClick = PayScript.isClosePayPanel = false;
+		WorldInfo.isBuyScreen = LevelPanel.isLoseBlood = ShowEveryDayGift.isEveryDayClick = PayScript.isClosePayPanel = false;
 		Continue._isShowClose = Continue._isShow = Continue.LoadingScreen = false;
 		ScreenHUD.isGold = ScreenHUD.isSecondShop = ScreenHUD.isHUDShow = ScreenHUD.isHUDShow_1 = false;
 		ScreenResults.isFourClick = ScreenResults.isTeachStep = StorePanel.getVip = false;
