@@ -117,7 +117,7 @@ public class AndroidManager : MonoBehaviour{
 	{
 		
 			Resulte = strJavaresult;
-			UpdateDate();
+			UpdateData();
 	}
 	
 	//调用java值，控制游戏UI是否隐藏的方法 
@@ -128,7 +128,7 @@ public class AndroidManager : MonoBehaviour{
 	
 	//分析支付的结果值，不同关卡不同商品对应的结果
 	//从而让不同物品的数目发生变化
-	private void UpdateDate(){
+	private void UpdateData(){
 		
 		//支付成功获得的计费点
 		if(Resulte == scVars.buyOK)

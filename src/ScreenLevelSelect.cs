@@ -231,14 +231,12 @@ public sealed class ScreenLevelSelect : ScreenBase, IScreenLevelSelect
 		navStats.Down = _panels[ 4 ].GetComponent<JoystickNav>();
 		navOpts.Down = _panels[ 4 ].GetComponent<JoystickNav>();
 		
-		JoystickNav pNull = null;
+		_panels[ _panels.Length - 5 ].GetComponent<JoystickNav>().Down = null;
+		_panels[ _panels.Length - 4 ].GetComponent<JoystickNav>().Down = null;
 		
-		_panels[ _panels.Length - 5 ].GetComponent<JoystickNav>().Down = pNull;
-		_panels[ _panels.Length - 4 ].GetComponent<JoystickNav>().Down = pNull;
-		
-		_panels[ _panels.Length - 3 ].GetComponent<JoystickNav>().Down = pNull;
-		_panels[ _panels.Length - 2 ].GetComponent<JoystickNav>().Down = pNull;
-		_panels[ _panels.Length - 1 ].GetComponent<JoystickNav>().Down = pNull;
+		_panels[ _panels.Length - 3 ].GetComponent<JoystickNav>().Down = null;
+		_panels[ _panels.Length - 2 ].GetComponent<JoystickNav>().Down = null;
+		_panels[ _panels.Length - 1 ].GetComponent<JoystickNav>().Down = null;
 		
 		navBuyWorld.Up = _panels[ _panels.Length-1 ].GetComponent<JoystickNav>();
 

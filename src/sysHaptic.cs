@@ -690,8 +690,7 @@ public class sysHaptic : MonoBehaviour
 						// queued copy's timeout or duration.
 						if(!bUnique)	// pump up the priority of an existing event
 						{
-							HapticEvent he = new HapticEvent();
-							he = _EventList[xx];
+							HapticEvent he = _EventList[xx];
 							he.Priority += iPriority;
 							_EventList[xx] = he;
 						}
@@ -825,9 +824,9 @@ public class sysHaptic : MonoBehaviour
 				
 				if(-1 < iBestIndex)		// a haptic event is queued
 				{
-					if(129 < (int)_EventList[iBestIndex].Preset)
+					if((int)HapticPreset.BD_BOULDER_FALL <= (int)_EventList[iBestIndex].Preset)
 					{
-						_TouchBundle.playEffect(_CustomEffects[((int)_EventList[iBestIndex].Preset)-130]); 
+						_TouchBundle.playEffect(_CustomEffects[((int)_EventList[iBestIndex].Preset)-(int)HapticPreset.BD_BOULDER_FALL]); 
 						
 					}
 					else
@@ -873,8 +872,7 @@ public class sysHaptic : MonoBehaviour
 		// Queue timeouts age every frame, not only on polls.
 		for(int xx=0;xx<_EventList.Count;xx++)
 		{
-			HapticEvent he = new HapticEvent();
-			he = _EventList[xx];
+			HapticEvent he = _EventList[xx];
 			he.Timeout -= Time.unscaledDeltaTime;	// no lolligag up to a time limit
 			_EventList[xx] = he;
 		}
