@@ -73,7 +73,7 @@ public sealed class LevelPanel : MonoBehaviour
 		}
 
 		// 体力不足5点，且不是无限体力
-		bool bInfinite = (PlayerPrefs.GetInt(scVars.sCurrentScentName + "Vit") == 1);
+		bool bInfinite = (PlayerPrefs.GetInt(scVars.sCurrentSceneName + "Vit") == 1);
 		if (PlayerPrefs.GetInt("_Stamina") >= 5 || bInfinite)
 		{
 			SoundManager.PlaySfx("UI/SFX/Select");

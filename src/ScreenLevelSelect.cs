@@ -140,7 +140,7 @@ public sealed class ScreenLevelSelect : ScreenBase, IScreenLevelSelect
         }
 
 		// Generate a bunch of level prefabs for all the levels in the selected world.
-		scVars.sCurrentScentName = _info.name;
+		scVars.sCurrentSceneName = _info.name;
 
 		_panels = new GameObject[_info.GetNumLevels()];
 

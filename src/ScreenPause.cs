@@ -37,10 +37,10 @@ public sealed class ScreenPause : ScreenBase
 		{
 				// Restart needs 5 stamina or a level Vit value of 1. Only Vit 0 charges 5. Any
 				// other value charges nothing.
-				if (PlayerPrefs.GetInt("_Stamina") >= 5 || PlayerPrefs.GetInt(scVars.sCurrentScentName + "Vit") == 1)
+				if (PlayerPrefs.GetInt("_Stamina") >= 5 || PlayerPrefs.GetInt(scVars.sCurrentSceneName + "Vit") == 1)
 				{
 						Controller controller = this.GetController();
-						if (PlayerPrefs.GetInt(scVars.sCurrentScentName + "Vit") == 0)
+						if (PlayerPrefs.GetInt(scVars.sCurrentSceneName + "Vit") == 0)
 						{
 								ShowIentens._instance.MinusCurrentIntents(5);
 						}

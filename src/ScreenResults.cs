@@ -710,9 +710,9 @@ public sealed class ScreenResults : ScreenBase
     {
 
         // Replay costs 5 stamina unless the current scene's Vit key is 1, which makes it free.
-        if (PlayerPrefs.GetInt("_Stamina") >= 5 || PlayerPrefs.GetInt(scVars.sCurrentScentName + "Vit") == 1)
+        if (PlayerPrefs.GetInt("_Stamina") >= 5 || PlayerPrefs.GetInt(scVars.sCurrentSceneName + "Vit") == 1)
         {
-            if (PlayerPrefs.GetInt(scVars.sCurrentScentName + "Vit") == 0)
+            if (PlayerPrefs.GetInt(scVars.sCurrentSceneName + "Vit") == 0)
             {
                 ShowIentens._instance.MinusCurrentIntents(5);
             }

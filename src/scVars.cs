@@ -4,7 +4,7 @@
 public static class scVars
 {
 	// 当前关卡（洞穴）名字，也是 "<name>Vit" 的前缀
-	public static string sCurrentScentName = string.Empty;
+	public static string sCurrentSceneName = string.Empty;
 	public static string sCurrentLevelName = string.Empty;
 
 	// WorldInfo 购买后传给 WorldUnlocked 界面
