@@ -58,8 +58,8 @@ public sealed class Achievements
 		if (all_queued.Contains(achievement))
 		{
 			// Removing "id," first takes a leading or middle entry together with its comma. The
-			// second Replace then catches a last entry, which has no comma. For example, removing
-			// b from "a,b,c" gives "a,c".
+			// second Replace then catches a last entry, which has no comma, and the comma left before
+			// it is trimmed. For example, removing b from "a,b,c" gives "a,c", and c gives "a,b".
 			all_queued = all_queued.Replace(achievement + ",", string.Empty);
 			all_queued = all_queued.Replace(achievement, string.Empty).TrimEnd(',');
 			PlayerPrefs.SetString("Achievements", all_queued);

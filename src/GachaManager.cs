@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class GachaManager : MonoBehaviour
 {
+	// the chest kinds, in the order a chest is taken from them
+	public static readonly TileId[] Tokens = { TileId.Token, TileId.Token_Reward, TileId.Token_Purchase, TileId.Token_Event };
+
 	private MysteryBox _charmList;
 	private static GachaManager _instance;
 
@@ -33,10 +36,11 @@ public class GachaManager : MonoBehaviour
 	public int TotalTokens()
 	{
 		Inventory inventory = GameObject.Find("/Inventory").GetComponent<Inventory>();
-		int tokens = inventory.GetItemCount(TileId.Token);
-		tokens += inventory.GetItemCount(TileId.Token_Reward);
-		tokens += inventory.GetItemCount(TileId.Token_Purchase);
-		tokens += inventory.GetItemCount(TileId.Token_Event);
+		int tokens = 0;
+		for (int i = 0; i < Tokens.Length; i++)
+		{
+			tokens += inventory.GetItemCount(Tokens[i]);
+		}
 		return tokens;
 	}
 

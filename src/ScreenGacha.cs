@@ -13,9 +13,6 @@ public sealed class ScreenGacha : ScreenBase
 	public UISprite spCharm;
 	public UILabel lbCharmCount;
 
-	// the chest kinds, in the order GachaManager.TotalTokens counts them
-	static readonly TileId[] _tokens = { TileId.Token, TileId.Token_Reward, TileId.Token_Purchase, TileId.Token_Event };
-
 	void Start()
 	{
 		ShowChests();
@@ -46,11 +43,11 @@ public sealed class ScreenGacha : ScreenBase
 		}
 
 		Inventory inventory = GameObject.Find("/Inventory").GetComponent<Inventory>();
-		for (int i = 0; i < _tokens.Length; i++)
+		for (int i = 0; i < GachaManager.Tokens.Length; i++)
 		{
-			if (inventory.GetItemCount(_tokens[i]) > 0)
+			if (inventory.GetItemCount(GachaManager.Tokens[i]) > 0)
 			{
-				inventory.ConsumeItem(_tokens[i], 1);
+				inventory.ConsumeItem(GachaManager.Tokens[i], 1);
 				break;
 			}
 		}
